@@ -1,0 +1,19 @@
+using UnityEngine;
+using DICUI;
+
+/// <summary>
+/// Component with empty Start and Update; it carries no behaviour of its own.
+/// </summary>
+public class CheckManager : MonoBehaviour
+{
+    // Use this for initialization
+	void Start ()
+    {
+	}
+	
+	// Update is called once per frame
+	void Update ()
+    {
+	    
+	}
+}

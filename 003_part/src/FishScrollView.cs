@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Has empty Start and Update methods, so it adds no behaviour.
+/// </summary>
+public class FishScrollView : MonoBehaviour {
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

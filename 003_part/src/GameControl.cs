@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Component with empty Start and Update; it carries no behaviour of its own.
+/// </summary>
+public class GameControl : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
