@@ -891,7 +891,8 @@ public class PayLogInfo
 			level = obj.level,
 			pos = obj.pos,
 			extra = obj.extra,
-			path = obj.path
+			path = obj.path,
+			time = obj.time
 		};
 	}
 }

@@ -232,9 +232,9 @@ public class StepLoggerManager : MonoBehaviour
 
     void SaveStepSaved(int step)
     {
-        // The key concatenates step and version with no separator, so step 1 at version 23 and
-        // step 12 at version 3 both give "Step_Logger_123" and share one flag.
-        PlayerPrefs.SetInt("Step_Logger_" + step + version, 1);
+        // The key separates step and version with '_', so step 1 at version 23 ("Step_Logger_1_23")
+        // and step 12 at version 3 ("Step_Logger_12_3") keep separate flags.
+        PlayerPrefs.SetInt("Step_Logger_" + step + "_" + version, 1);
         PlayerPrefs.Save();
     }
 
@@ -242,6 +242,6 @@ public class StepLoggerManager : MonoBehaviour
     {
         // Reads the same key SaveStepSaved writes; any change to the key format must be made in
         // both places or every step is resent.
-        return PlayerPrefs.GetInt("Step_Logger_" + step + version, 0) == 1;
+        return PlayerPrefs.GetInt("Step_Logger_" + step + "_" + version, 0) == 1;
     }
 }

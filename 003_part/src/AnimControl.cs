@@ -1,5 +1,4 @@
 using UnityEngine;
-using DICUI;
 
 /// <summary>
 /// Methods here are meant to be called as animation events.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DICUI;
-using MINI;
 
 /// <summary>
 /// Holds the selection background and answer image for one answer.

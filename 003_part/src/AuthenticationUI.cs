@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CS.UI;
-using CS.AUDIO;
 public class AuthenticationUI : MonoBehaviour
 {
     /// <summary>

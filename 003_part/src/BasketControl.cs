@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using DICUI;
 using UnityEngine.UI;
-using MINI;
 
 /// <summary>
 /// Fills the basket with fruit against the shopping list and swaps baskets when a list line is
@@ -231,7 +229,7 @@ public class BasketControl : MonoBehaviour
     // 判断该篮子内的物品的是否达到所要求的需求  
     public bool IsAllFinish() {
             for (int i = 0; i < tsakLst.Count; ++i) {
-                if (tsakLst[i].itemType == Clue.Fruit) {
+                if (tsakLst[i].itemType == ItemType.FRUIT) {
                     if (!goodsLDic.ContainsKey(tsakLst[i].id) || goodsLDic[tsakLst[i].id] < tsakLst[i].count) {
                         return false;
                     }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using DG;
-using DICUI;
 using DG.Tweening;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using CS.UI;
-using CS.AUDIO;
 using DG.Tweening;
 
 /// <summary>

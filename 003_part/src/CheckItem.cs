@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DICUI;
 
 /// <summary>
 /// A checkout good that moves after a click and triggers the scan when it reaches the scanner.

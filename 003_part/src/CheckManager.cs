@@ -1,5 +1,4 @@
 using UnityEngine;
-using DICUI;
 
 /// <summary>
 /// Component with empty Start and Update; it carries no behaviour of its own.

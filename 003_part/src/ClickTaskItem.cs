@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using CS.UI;
-using CS.AUDIO;
 
 /// <summary>
 /// Tappable item that flies to the target and then disappears; non-task items flash a cross first.

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using CS.UI;
-using CS.AUDIO;
 
 /// <summary>
 /// Clothes shelf showing the boy or girl rack depending on the first sorted clothes task.

@@ -1,10 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using UI_Assist.LayoutBaseball;
-using UI_Assist.LayoutSphere;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using Object = UnityEngine.Object;
 
 /// <summary>

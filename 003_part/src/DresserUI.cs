@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using UI_Assist.LayoutBaseball;
 using UnityEngine;
 using UnityEngine.UI;
 

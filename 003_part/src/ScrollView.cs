@@ -90,7 +90,7 @@ public class ScrollView : MonoBehaviour
 
     void SetTransSize()
     {
-        size = group.cellSize.y;
+        this.size = group.cellSize.y;
         space = group.spacing.y;
         Vector2 size = mRectTransform.sizeDelta;
         // With 5 items, an 80 cell and 10 spacing, the height is 450.

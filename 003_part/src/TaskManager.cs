@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CS.UI;
-using CS.AUDIO;
 
 /// <summary>
 /// One row of the task table: detailTask is a comma list of "id_count" pairs, for example

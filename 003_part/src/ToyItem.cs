@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using CS.UI;
-using CS.AUDIO;
 using DG.Tweening;
 /// <summary>
 /// Shelf toy that can be dragged or tapped; a task item flies to the basket and is ticked off, any

@@ -1,0 +1,265 @@
+// Stands in for the Unity engine: the scene, the frame loop and the input the engine itself runs (stub-only API).
+using System;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    public static class Engine
+    {
+        internal static readonly List<GameObject> roots = new List<GameObject>();
+        internal static readonly List<Component> live = new List<Component>();
+        internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
+        static readonly List<KeyValuePair<Object, double>> pendingDestroy = new List<KeyValuePair<Object, double>>();
+        internal static double clock;
+        internal static int frameCount;
+        internal static bool inEndOfFrame;
+        internal static string guiPending;
+
+        internal sealed class InvokeEntry { public MonoBehaviour owner; public string method; public double at; }
+        internal interface ITicker { void Tick(float dt); }
+
+        /// <summary>Length of one simulated frame in seconds.</summary>
+        public static float FrameTime = 1f / 30f;
+
+        /// <summary>A new empty scene: every object not kept by DontDestroyOnLoad is destroyed. The clock keeps running.</summary>
+        public static void Reset()
+        {
+            foreach (GameObject root in roots.ToArray()) if (!root.dontDestroy) root.DestroyNow();
+            pendingDestroy.RemoveAll(p => !p.Key);
+            coroutines.RemoveAll(c => !c.owner);
+            invokes.RemoveAll(e => !e.owner);
+            guiPending = null;
+            PlayerPrefs.Drop();
+        }
+
+        /// <summary>Runs frames until that much simulated time has passed.</summary>
+        public static void Step(float seconds)
+        {
+            double end = clock + seconds;
+            while (clock < end - 1e-6) Frame();
+        }
+
+        /// <summary>One frame, in Unity's order.</summary>
+        public static void Frame()
+        {
+            frameCount++;
+            clock += FrameTime;
+            Time.deltaTime = FrameTime;
+            foreach (Component c in live.ToArray())
+            {
+                MonoBehaviour b = c as MonoBehaviour;
+                if (b != null && !b.started && b.enabledCalled && !b.destroyed) { b.started = true; b.Message("Start"); }
+            }
+            Broadcast("Update");
+            RunCoroutines(false);
+            foreach (InvokeEntry e in invokes.ToArray())
+            {
+                if (!invokes.Contains(e) || clock < e.at - 1e-6) continue;
+                invokes.Remove(e);
+                if (!e.owner) continue;
+                if (!e.owner.CallByName(e.method, null))
+                    Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
+            }
+            foreach (Component c in live.ToArray())
+                if (c is ITicker && ((Behaviour)c).enabledCalled && !c.destroyed) ((ITicker)c).Tick(FrameTime);
+            Broadcast("LateUpdate");
+            foreach (Component c in live.ToArray())
+                if (c is GridLayoutGroup && ((Behaviour)c).enabledCalled) ((GridLayoutGroup)c).Layout();
+            inEndOfFrame = true;
+            RunCoroutines(true);
+            inEndOfFrame = false;
+            Broadcast("OnGUI");
+            foreach (KeyValuePair<Object, double> p in pendingDestroy.ToArray())
+                if (clock >= p.Value - 1e-6) { pendingDestroy.Remove(p); Object.DestroyImmediate(p.Key); }
+        }
+
+        static void Broadcast(string message)
+        {
+            foreach (Component c in live.ToArray())
+            {
+                MonoBehaviour b = c as MonoBehaviour;
+                if (b != null && b.started && b.enabledCalled && !b.destroyed && b.HasMessage(message)) b.Message(message);
+            }
+        }
+
+        static void RunCoroutines(bool endOfFrame)
+        {
+            foreach (Coroutine c in coroutines.ToArray())
+                if (c.Ready(endOfFrame) && c.owner && c.owner.gameObject.activeInHierarchy) c.Step();
+        }
+
+        // ---- bookkeeping used by the objects ----
+        internal static void Refresh(GameObject root)
+        {
+            List<GameObject> all = new List<GameObject>(root.Walk());
+            foreach (GameObject g in all)
+                foreach (Component c in g.components.ToArray())
+                {
+                    Behaviour b = c as Behaviour;
+                    if (b == null || b.destroyed) continue;
+                    if (!b.awoken && g.activeInHierarchy)
+                    {
+                        b.awoken = true;
+                        b.EngineAwake();
+                        b.Message("Awake");
+                    }
+                    if (b.awoken) SetEnabledState(b, !b.destroyed && b.enabledField && g.activeInHierarchy);
+                }
+        }
+
+        internal static void SetEnabledState(Behaviour b, bool on)
+        {
+            if (b.enabledCalled == on) return;
+            b.enabledCalled = on;
+            if (on) { b.EngineEnable(); b.Message("OnEnable"); return; }
+            b.EngineDisable();
+            b.Message("OnDisable");
+            if (b is MonoBehaviour && !b.go.activeInHierarchy) ((MonoBehaviour)b).StopAllCoroutines();
+        }
+
+        internal static void ScheduleDestroy(Object obj, double at)
+        {
+            pendingDestroy.Add(new KeyValuePair<Object, double>(obj, at));
+        }
+
+        internal static void Forget(Component c)
+        {
+            coroutines.RemoveAll(co => { if (co.owner != (object)c) return false; co.done = true; return true; });
+            invokes.RemoveAll(e => e.owner == (object)c);
+        }
+
+        // ---- finding and input ----
+        /// <summary>GameObject by hierarchy path from a root ("Canvas/GameUI/CloseBtn"), active or not; null if none.</summary>
+        public static GameObject Find(string path)
+        {
+            if (string.IsNullOrEmpty(path)) return null;
+            int i = path.IndexOf('/');
+            string first = i < 0 ? path : path.Substring(0, i);
+            foreach (GameObject root in roots)
+            {
+                if (root.name != first) continue;
+                if (i < 0) return root;
+                Transform t = root.transform.Find(path.Substring(i + 1));
+                if (t != null) return t.gameObject;
+            }
+            return null;
+        }
+
+        static Vector2 ScreenPoint(GameObject go)
+        {
+            return Camera.main.WorldToScreenPoint(go.transform.position);
+        }
+
+        static bool Live(Component c) { return !c.destroyed && (!(c is Behaviour) || ((Behaviour)c).isActiveAndEnabled); }
+
+        /// <summary>The nearest object up from go that has a live handler T.</summary>
+        static GameObject HandlerUp<T>(GameObject go)
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+                foreach (Component c in t.gameObject.components) if (c is T && Live(c)) return t.gameObject;
+            return null;
+        }
+
+        static void Execute<T>(GameObject target, Action<T> call)
+        {
+            if (target == null) return;
+            foreach (Component c in target.components.ToArray())
+                if (c is T && Live(c))
+                {
+                    try { call((T)(object)c); }
+                    catch (Exception e) { Debug.LogException(e); }
+                }
+        }
+
+        /// <summary>A tap on the object: pointer down, pointer up, click (Button.onClick). False if not found or inactive.</summary>
+        public static bool Tap(string path)
+        {
+            GameObject go = Find(path);
+            if (go == null || !go.activeInHierarchy) return false;
+            Vector2 p = ScreenPoint(go);
+            PointerEventData e = new PointerEventData(EventSystem.current) { position = p, pressPosition = p, pressEventCamera = Camera.main, clickCount = 1 };
+            GameObject down = HandlerUp<IPointerDownHandler>(go);
+            e.pointerPress = down;
+            Execute<IPointerDownHandler>(down, h => h.OnPointerDown(e));
+            Execute<IPointerUpHandler>(HandlerUp<IPointerUpHandler>(go), h => h.OnPointerUp(e));
+            Execute<IPointerClickHandler>(HandlerUp<IPointerClickHandler>(go), h => h.OnPointerClick(e));
+            return true;
+        }
+
+        /// <summary>Drags the object to screen point (x, y) over 10 frames. False if not found or inactive.</summary>
+        public static bool Drag(string path, float x, float y)
+        {
+            GameObject go = Find(path);
+            if (go == null || !go.activeInHierarchy) return false;
+            Vector2 start = ScreenPoint(go), end = new Vector2(x, y);
+            PointerEventData e = new PointerEventData(EventSystem.current) { position = start, pressPosition = start, pressEventCamera = Camera.main };
+            GameObject down = HandlerUp<IPointerDownHandler>(go);
+            e.pointerPress = down;
+            Execute<IPointerDownHandler>(down, h => h.OnPointerDown(e));
+            GameObject drag = HandlerUp<IDragHandler>(go);
+            e.pointerDrag = drag;
+            e.dragging = true;
+            Execute<IInitializePotentialDragHandler>(HandlerUp<IInitializePotentialDragHandler>(go), h => h.OnInitializePotentialDrag(e));
+            Execute<IBeginDragHandler>(HandlerUp<IBeginDragHandler>(go), h => h.OnBeginDrag(e));
+            for (int i = 1; i <= 10; i++)
+            {
+                Vector2 p = Vector2.Lerp(start, end, i / 10f);
+                e.delta = p - e.position;
+                e.position = p;
+                if (drag != null) Execute<IDragHandler>(drag, h => h.OnDrag(e));
+                Frame();
+            }
+            e.dragging = false;
+            Execute<IEndDragHandler>(HandlerUp<IEndDragHandler>(go), h => h.OnEndDrag(e));
+            Execute<IPointerUpHandler>(HandlerUp<IPointerUpHandler>(go), h => h.OnPointerUp(e));
+            return true;
+        }
+
+        /// <summary>Clicks the IMGUI button with that label on the next OnGUI pass (runs one frame).</summary>
+        public static void Gui(string label)
+        {
+            guiPending = label;
+            Frame();
+            guiPending = null;
+        }
+
+        public static void Pause() { SendPause(true); }
+        public static void Resume() { SendPause(false); }
+        static void SendPause(bool paused)
+        {
+            foreach (Component c in live.ToArray())
+                if (c is MonoBehaviour && ((MonoBehaviour)c).enabledCalled)
+                    ((MonoBehaviour)c).CallByName("OnApplicationPause", t => t == typeof(bool) ? (object)paused : MonoBehaviour.NoArg);
+        }
+        public static void Quit()
+        {
+            foreach (Component c in live.ToArray())
+                if (c is MonoBehaviour && ((MonoBehaviour)c).enabledCalled) ((MonoBehaviour)c).Message("OnApplicationQuit");
+        }
+
+        /// <summary>The active objects under path (all roots if null), indented, with [sprite=NAME] and "text".</summary>
+        public static string Tree(string path = null)
+        {
+            StringBuilder sb = new StringBuilder();
+            if (path == null) foreach (GameObject r in roots) TreeLines(r.transform, 0, sb);
+            else { GameObject go = Find(path); if (go != null) TreeLines(go.transform, 0, sb); }
+            return sb.ToString();
+        }
+
+        static void TreeLines(Transform t, int depth, StringBuilder sb)
+        {
+            if (!t.gameObject.activeInHierarchy) return;
+            sb.Append(' ', depth * 2).Append(t.name);
+            Image img = t.GetComponent<Image>();
+            if (img != null && img.enabled) sb.Append(" [sprite=").Append(img.sprite ? img.sprite.name : "").Append(']');
+            Text txt = t.GetComponent<Text>();
+            if (txt != null && txt.enabled) sb.Append(" \"").Append(txt.text).Append('"');
+            sb.Append('\n');
+            foreach (Transform c in t.children) TreeLines(c, depth + 1, sb);
+        }
+    }
+}

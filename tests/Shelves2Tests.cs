@@ -1,0 +1,286 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The fish, cook, toy, clothes and dresser shelves of the scene the start builds, driven by taps and drags,
+/// and the whole day from the main menu to day 2.
+/// </summary>
+public class Shelves2Tests : System.IDisposable
+{
+    readonly List<string> log = new List<string>();
+
+    public Shelves2Tests()
+    {
+        Engine.Reset();
+        Application.persistentDataPath = Directory.CreateTempSubdirectory("shelves2").FullName;
+        PlayerPrefs.DeleteAll();
+        Application.logMessageReceived += Log;
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= Log;
+    }
+
+    void Log(string condition, string stackTrace, LogType type)
+    {
+        log.Add(condition);
+    }
+
+    static GameObject Go(string path)
+    {
+        GameObject go = Engine.Find(path);
+        Assert.True(go != null, path);
+        return go;
+    }
+
+    static bool Shown(string path)
+    {
+        GameObject go = Engine.Find(path);
+        return go != null && go.activeInHierarchy;
+    }
+
+    static string Sprite(string path)
+    {
+        return Go(path).GetComponent<Image>().sprite.name;
+    }
+
+    static void Tap(string path)
+    {
+        Assert.True(Engine.Tap(path), path);
+    }
+
+    /// <summary>The shop of that day, its list flown in, then the shelf opened by its category button.</summary>
+    static void Open(string category, int day = 1)
+    {
+        PlayerUtils.Save("GameDate", day);
+        Scene.Build();
+        Engine.Step(0.5f);
+        Tap("Canvas/MainsUI/StartBtn");
+        Engine.Step(5f);
+        Tap("Canvas/GameUI/Shop/Content/" + category);
+        Engine.Step(1f);
+    }
+
+    /// <summary>Closes the shelf and checks the shop is back.</summary>
+    static void Close(string panel)
+    {
+        Tap("Canvas/" + panel + "/CloseBtn");
+        Engine.Step(0.5f);
+        Assert.False(Shown("Canvas/" + panel));
+        Assert.True(Shown("Canvas/GameUI/Shop"));
+    }
+
+    static void DragTo(string path, GameObject target)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(target.transform.position);
+        Assert.True(Engine.Drag(path, p.x, p.y), path);
+    }
+
+    static string Praise(string panel)
+    {
+        Text t = Go("Canvas/" + panel + "/Tips").GetComponentInChildren<Text>();
+        return t == null ? null : t.text;
+    }
+
+    [Fact]
+    public void Fish_NettedTaskFishFinishItAndAnOtherFishSwimsBack()
+    {
+        Open("Fish");
+        FishUI fish = FishUI.Instance;
+        List<GameObject> other = fish.fishImgObjs.Where(f => !fish.IsTaskFish(f.GetComponent<FishItem>().fishInfo.id)).ToList();
+
+        DragTo("Canvas/FishUI/Net", other[0]);
+        Engine.Step(0.5f);
+        Assert.True(Shown("Canvas/FishUI/Net/CatchImg"));
+        Engine.Step(1f);
+        Assert.True(other[0].activeSelf);
+        Assert.False(Shown("Canvas/FishUI/Net/CatchImg"));
+        Assert.False(Shown("Canvas/FishUI/Mask"));
+        Assert.DoesNotContain(fish.fishTaskLst, f => f.isFinish);
+
+        foreach (FishInfo task in fish.fishTaskLst.ToList())
+        {
+            DragTo("Canvas/FishUI/Net", fish.fishImgObjs.First(f => f.GetComponent<FishItem>().fishInfo.id == task.id));
+            Engine.Step(1.5f);
+            Assert.True(task.isFinish);
+        }
+        Assert.All(fish.fishScrollScriptLst, s => Assert.True(s.finishImg.gameObject.activeSelf));
+        Assert.True(TaskManager.Instance.IsFinish(240));
+        Assert.Equal("你好棒啊！去其他货架看看吧！", Praise("FishUI"));
+        Close("FishUI");
+    }
+
+    [Fact]
+    public void Fish_NetReleasedOverWaterCatchesNothing()
+    {
+        Open("Fish");
+        Assert.True(Engine.Drag("Canvas/FishUI/Net", 1090, 60));
+        Assert.True(Shown("Canvas/FishUI/Mask"));
+        Engine.Step(1f);
+        Assert.Contains("♪ GetFish", log);
+        Assert.False(Shown("Canvas/FishUI/Mask"));
+        Assert.False(Shown("Canvas/FishUI/Net/CatchImg"));
+        Assert.All(FishUI.Instance.fishImgObjs, f => Assert.True(f.activeSelf));
+        Assert.DoesNotContain(FishUI.Instance.fishTaskLst, f => f.isFinish);
+    }
+
+    [Fact]
+    public void Cook_BurgerOfItsVegetableAndTwoMeatsAndAWrongIngredientBounces()
+    {
+        Open("Cook");
+        CookUI cook = CookUI.Instance;
+        List<CookInfo> task = cook.taskMaterialScriptsLst.Select(s => s.cookInfo).ToList();
+        Assert.Equal(new[] { 1, 2, 2 }, task.Select(c => c.cookType));
+        CookInfo wrong = cook.cookItemLst.First(c => !task.Contains(c));
+
+        Tap("Canvas/CookUI/Materials/" + wrong.spriteName + "/Item");
+        Engine.Step(0.5f);
+        Assert.Equal(wrong.materialSpriteName, Sprite("Canvas/CookUI/Burger/Vegetable"));
+        Assert.True(Shown("Canvas/CookUI/Burger/Vegetable/Sign"));
+        Assert.Contains("♪ ErrorTask", log);
+        Engine.Step(1f);
+        Assert.False(Shown("Canvas/CookUI/Burger/Vegetable"));
+        Assert.Equal(Vector3.zero, Go("Canvas/CookUI/Materials/" + wrong.spriteName + "/Item").transform.localPosition);
+
+        Tap("Canvas/CookUI/Materials/" + task[0].spriteName + "/Item");
+        Engine.Step(0.5f);
+        Assert.False(TaskManager.Instance.IsFinish(210));
+        DragTo("Canvas/CookUI/Materials/" + task[1].spriteName + "/Item", Go("Canvas/CookUI/Burger"));
+        Engine.Step(0.5f);
+        Tap("Canvas/CookUI/Materials/" + task[2].spriteName + "/Item");
+        Engine.Step(1f);
+        Assert.Equal(task.Select(c => c.materialSpriteName), new[] { "Vegetable", "Meat1", "Meat2" }.Select(n => Sprite("Canvas/CookUI/Burger/" + n)));
+        Assert.All(cook.taskMaterialScriptsLst, s => Assert.True(s.finishImg.gameObject.activeSelf));
+        Assert.True(TaskManager.Instance.IsFinish(210));
+        Assert.True(Shown("Canvas/CookUI/Burger/Cream"));
+        Assert.Equal("你好棒啊！去其他货架看看吧！", Praise("CookUI"));
+        Close("CookUI");
+    }
+
+    [Fact]
+    public void Cook_WrongIngredientTakesTheFirstSlotNotYetFilled()
+    {
+        Open("Cook");
+        CookUI cook = CookUI.Instance;
+        List<CookInfo> task = cook.taskMaterialScriptsLst.Select(s => s.cookInfo).ToList();
+        CookInfo wrong = cook.cookItemLst.First(c => !task.Contains(c));
+        Tap("Canvas/CookUI/Materials/" + task[0].spriteName + "/Item");
+        Engine.Step(0.6f);
+
+        Tap("Canvas/CookUI/Materials/" + wrong.spriteName + "/Item");
+        Engine.Step(0.5f);
+        Assert.Equal(wrong.materialSpriteName, Sprite("Canvas/CookUI/Burger/Meat1"));
+        Assert.Equal(task[0].materialSpriteName, Sprite("Canvas/CookUI/Burger/Vegetable"));
+        Engine.Step(1f);
+        Assert.False(Shown("Canvas/CookUI/Burger/Meat1"));
+        Assert.True(Shown("Canvas/CookUI/Burger/Vegetable"));
+        Assert.False(Shown("Canvas/CookUI/Mask"));
+    }
+
+    [Fact]
+    public void Toy_ListedToyGoesToTheBasketAndAnOtherIsFlungAway()
+    {
+        Open("Toy");
+        Transform car = Go("Canvas/ToyUI/Shelf/toyCar").transform;
+        Vector3 home = car.localPosition;
+        Assert.True(Engine.Drag("Canvas/ToyUI/Shelf/toyCar", 640, 360));
+        Engine.Step(1f);
+        Assert.Contains("♪ ToyNotTask", log);
+        Assert.True((car.localPosition - home).magnitude > 600);
+        Assert.False(TaskManager.Instance.IsFinish(221));
+
+        Tap("Canvas/ToyUI/Shelf/teddyBear");
+        Engine.Step(1.5f);
+        Assert.True(TaskManager.Instance.IsFinish(220));
+        Assert.True(Go("Canvas/ToyUI/TaskScroll/Viewport/Content").GetComponent<ScrollView>().itemScriptLst[0].getTipImg.gameObject.activeSelf);
+        Assert.Equal("你好棒啊！去其他货架看看吧！", Praise("ToyUI"));
+        Close("ToyUI");
+    }
+
+    [Fact]
+    public void Clothes_ListedGarmentIsPutOnAndAnOtherComesBack()
+    {
+        Open("Clothes");
+        Assert.True(Shown("Canvas/ClothesUI/BoyShelf"));
+        Assert.False(Shown("Canvas/ClothesUI/GirlShelf"));
+
+        Tap("Canvas/ClothesUI/BoyShelf/boyCap");
+        Engine.Step(0.6f);
+        Assert.True(Shown("Canvas/ClothesUI/BoyShelf/boyCap/Clothes/NotTask"));
+        Assert.Contains("♪ ErrorTask", log);
+        Engine.Step(1f);
+        Assert.False(Shown("Canvas/ClothesUI/BoyShelf/boyCap/Clothes"));
+        Assert.Equal(1f, Go("Canvas/ClothesUI/BoyShelf/boyCap/Front").GetComponent<Image>().color.a);
+
+        Assert.True(Engine.Drag("Canvas/ClothesUI/BoyShelf/boyShirt", 640, 300));
+        Engine.Step(0.6f);
+        Assert.Equal(ClothesUI.Instance.MiddleTargetTrans.position, Go("Canvas/ClothesUI/BoyShelf/boyShirt/Clothes").transform.position);
+        Engine.Step(2.5f);
+        Assert.True(TaskManager.Instance.IsFinish(250));
+        Assert.False(Shown("Canvas/ClothesUI/Mask"));
+        Assert.Equal("你好棒啊！去其他货架看看吧！", Praise("ClothesUI"));
+        Close("ClothesUI");
+    }
+
+    [Fact]
+    public void Clothes_FirstClothesTaskOfTheDayChoosesTheGirlsRack()
+    {
+        Open("Clothes", 3);
+        Assert.True(Shown("Canvas/ClothesUI/GirlShelf"));
+        Assert.False(Shown("Canvas/ClothesUI/BoyShelf"));
+        Tap("Canvas/ClothesUI/GirlShelf/girlSkirt");
+        Engine.Step(3f);
+        Assert.True(TaskManager.Instance.IsFinish(254));
+        Assert.False(TaskManager.Instance.IsFinish(253));
+    }
+
+    [Fact]
+    public void Dresser_ListedLipstickIsWornAndAnEyeShadowNotOnTheListIsWipedOff()
+    {
+        Open("Dresser");
+        Tap("Canvas/DresserUI/LipstickBtn");
+        Engine.Step(0.5f);
+        Tap("Canvas/DresserUI/Items/lipstickPink/Item");
+        Engine.Step(1.5f);
+        Assert.Equal("lipPink", Sprite("Canvas/DresserUI/Role/Lip"));
+        Engine.Step(1f);
+        Assert.True(TaskManager.Instance.IsFinish(270));
+        Assert.Equal("你好棒啊！去其他货架看看吧！", Praise("DresserUI"));
+
+        Tap("Canvas/DresserUI/EyeshadowBtn");
+        Engine.Step(0.5f);
+        Assert.True(Engine.Drag("Canvas/DresserUI/Items/eyeShadowBlue/Item", 640, 360));
+        Engine.Step(1.5f);
+        Assert.Equal("eyeBlue1", Sprite("Canvas/DresserUI/Role/Eye1"));
+        Engine.Step(1f);
+        Assert.Contains("♪ ErrorTask", log);
+        Assert.False(Shown("Canvas/DresserUI/Role/Eye1"));
+        Assert.True(Shown("Canvas/DresserUI/Role/Lip"));
+        Assert.Equal(Vector3.zero, Go("Canvas/DresserUI/Items/eyeShadowBlue/Item").transform.localPosition);
+        Assert.False(TaskManager.Instance.IsFinish(271));
+        Close("DresserUI");
+    }
+
+    [Fact]
+    public void Dresser_SecondEyeShadowGoesOnTheSecondLayer()
+    {
+        Open("Dresser", 3);
+        Tap("Canvas/DresserUI/EyeshadowBtn");
+        Engine.Step(0.5f);
+        Tap("Canvas/DresserUI/Items/eyeShadowBlue/Item");
+        Engine.Step(2.5f);
+        Assert.Equal("eyeBlue1", Sprite("Canvas/DresserUI/Role/Eye1"));
+        Assert.False(Shown("Canvas/DresserUI/Role/Eye2"));
+        Assert.True(TaskManager.Instance.IsFinish(271));
+
+        Tap("Canvas/DresserUI/Items/eyeShadowPurple/Item");
+        Engine.Step(2.5f);
+        Assert.Equal("eyeBlue1", Sprite("Canvas/DresserUI/Role/Eye1"));
+        Assert.Equal("eyePurple2", Sprite("Canvas/DresserUI/Role/Eye2"));
+    }
+}
