@@ -33,8 +33,8 @@ public class Shelves2Tests : System.IDisposable
 
     static GameObject Go(string path)
     {
-        GameObject go = Engine.Find(path);
-        Assert.True(go != null, path);
+        GameObject go = null;
+        Assert.True(Program.Input(path, p => (go = Engine.Find(p)) != null), path);
         return go;
     }
 
@@ -49,9 +49,20 @@ public class Shelves2Tests : System.IDisposable
         return Go(path).GetComponent<Image>().sprite.name;
     }
 
-    static void Tap(string path)
+    static void Tap(string path, float wait = 0)
     {
-        Assert.True(Engine.Tap(path), path);
+        Assert.True(Program.Input(path, Engine.Tap), path);
+        Engine.Step(wait);
+    }
+
+    static void Drag(string path, float x, float y)
+    {
+        Assert.True(Program.Input(path, p => Engine.Drag(p, x, y)), path);
+    }
+
+    static string Cook(CookInfo c)
+    {
+        return "Canvas/CookUI/Materials/CookItem(Clone)[" + CookUI.Instance.cookItemLst.IndexOf(c) + "]/Item";
     }
 
     /// <summary>The shop of that day, its list flown in, then the shelf opened by its category button.</summary>
@@ -60,17 +71,14 @@ public class Shelves2Tests : System.IDisposable
         PlayerUtils.Save("GameDate", day);
         Scene.Build();
         Engine.Step(0.5f);
-        Tap("Canvas/MainsUI/StartBtn");
-        Engine.Step(5f);
-        Tap("Canvas/GameUI/Shop/Content/" + category);
-        Engine.Step(1f);
+        Tap("Canvas/MainsUI/StartBtn", 5f);
+        Tap("Canvas/GameUI/Shop/Content/" + category, 1f);
     }
 
     /// <summary>Closes the shelf and checks the shop is back.</summary>
     static void Close(string panel)
     {
-        Tap("Canvas/" + panel + "/CloseBtn");
-        Engine.Step(0.5f);
+        Tap("Canvas/" + panel + "/CloseBtn", 0.5f);
         Assert.False(Shown("Canvas/" + panel));
         Assert.True(Shown("Canvas/GameUI/Shop"));
     }
@@ -78,7 +86,7 @@ public class Shelves2Tests : System.IDisposable
     static void DragTo(string path, GameObject target)
     {
         Vector3 p = Camera.main.WorldToScreenPoint(target.transform.position);
-        Assert.True(Engine.Drag(path, p.x, p.y), path);
+        Drag(path, p.x, p.y);
     }
 
     static string Praise(string panel)
@@ -119,7 +127,7 @@ public class Shelves2Tests : System.IDisposable
     public void Fish_NetReleasedOverWaterCatchesNothing()
     {
         Open("Fish");
-        Assert.True(Engine.Drag("Canvas/FishUI/Net", 1090, 60));
+        Drag("Canvas/FishUI/Net", 1090, 60);
         Assert.True(Shown("Canvas/FishUI/Mask"));
         Engine.Step(1f);
         Assert.Contains("♪ GetFish", log);
@@ -138,22 +146,19 @@ public class Shelves2Tests : System.IDisposable
         Assert.Equal(new[] { 1, 2, 2 }, task.Select(c => c.cookType));
         CookInfo wrong = cook.cookItemLst.First(c => !task.Contains(c));
 
-        Tap("Canvas/CookUI/Materials/" + wrong.spriteName + "/Item");
-        Engine.Step(0.5f);
+        Tap(Cook(wrong), 0.5f);
         Assert.Equal(wrong.materialSpriteName, Sprite("Canvas/CookUI/Burger/Vegetable"));
         Assert.True(Shown("Canvas/CookUI/Burger/Vegetable/Sign"));
         Assert.Contains("♪ ErrorTask", log);
         Engine.Step(1f);
         Assert.False(Shown("Canvas/CookUI/Burger/Vegetable"));
-        Assert.Equal(Vector3.zero, Go("Canvas/CookUI/Materials/" + wrong.spriteName + "/Item").transform.localPosition);
+        Assert.Equal(Vector3.zero, Go(Cook(wrong)).transform.localPosition);
 
-        Tap("Canvas/CookUI/Materials/" + task[0].spriteName + "/Item");
-        Engine.Step(0.5f);
+        Tap(Cook(task[0]), 0.5f);
         Assert.False(TaskManager.Instance.IsFinish(210));
-        DragTo("Canvas/CookUI/Materials/" + task[1].spriteName + "/Item", Go("Canvas/CookUI/Burger"));
+        DragTo(Cook(task[1]), Go("Canvas/CookUI/Burger"));
         Engine.Step(0.5f);
-        Tap("Canvas/CookUI/Materials/" + task[2].spriteName + "/Item");
-        Engine.Step(1f);
+        Tap(Cook(task[2]), 1f);
         Assert.Equal(task.Select(c => c.materialSpriteName), new[] { "Vegetable", "Meat1", "Meat2" }.Select(n => Sprite("Canvas/CookUI/Burger/" + n)));
         Assert.All(cook.taskMaterialScriptsLst, s => Assert.True(s.finishImg.gameObject.activeSelf));
         Assert.True(TaskManager.Instance.IsFinish(210));
@@ -169,11 +174,9 @@ public class Shelves2Tests : System.IDisposable
         CookUI cook = CookUI.Instance;
         List<CookInfo> task = cook.taskMaterialScriptsLst.Select(s => s.cookInfo).ToList();
         CookInfo wrong = cook.cookItemLst.First(c => !task.Contains(c));
-        Tap("Canvas/CookUI/Materials/" + task[0].spriteName + "/Item");
-        Engine.Step(0.6f);
+        Tap(Cook(task[0]), 0.6f);
 
-        Tap("Canvas/CookUI/Materials/" + wrong.spriteName + "/Item");
-        Engine.Step(0.5f);
+        Tap(Cook(wrong), 0.5f);
         Assert.Equal(wrong.materialSpriteName, Sprite("Canvas/CookUI/Burger/Meat1"));
         Assert.Equal(task[0].materialSpriteName, Sprite("Canvas/CookUI/Burger/Vegetable"));
         Engine.Step(1f);
@@ -188,14 +191,13 @@ public class Shelves2Tests : System.IDisposable
         Open("Toy");
         Transform car = Go("Canvas/ToyUI/Shelf/toyCar").transform;
         Vector3 home = car.localPosition;
-        Assert.True(Engine.Drag("Canvas/ToyUI/Shelf/toyCar", 640, 360));
+        Drag("Canvas/ToyUI/Shelf/toyCar", 640, 360);
         Engine.Step(1f);
         Assert.Contains("♪ ToyNotTask", log);
         Assert.True((car.localPosition - home).magnitude > 600);
         Assert.False(TaskManager.Instance.IsFinish(221));
 
-        Tap("Canvas/ToyUI/Shelf/teddyBear");
-        Engine.Step(1.5f);
+        Tap("Canvas/ToyUI/Shelf/teddyBear", 1.5f);
         Assert.True(TaskManager.Instance.IsFinish(220));
         Assert.True(Go("Canvas/ToyUI/TaskScroll/Viewport/Content").GetComponent<ScrollView>().itemScriptLst[0].getTipImg.gameObject.activeSelf);
         Assert.Equal("你好棒啊！去其他货架看看吧！", Praise("ToyUI"));
@@ -209,15 +211,14 @@ public class Shelves2Tests : System.IDisposable
         Assert.True(Shown("Canvas/ClothesUI/BoyShelf"));
         Assert.False(Shown("Canvas/ClothesUI/GirlShelf"));
 
-        Tap("Canvas/ClothesUI/BoyShelf/boyCap");
-        Engine.Step(0.6f);
+        Tap("Canvas/ClothesUI/BoyShelf/boyCap", 0.6f);
         Assert.True(Shown("Canvas/ClothesUI/BoyShelf/boyCap/Clothes/NotTask"));
         Assert.Contains("♪ ErrorTask", log);
         Engine.Step(1f);
         Assert.False(Shown("Canvas/ClothesUI/BoyShelf/boyCap/Clothes"));
         Assert.Equal(1f, Go("Canvas/ClothesUI/BoyShelf/boyCap/Front").GetComponent<Image>().color.a);
 
-        Assert.True(Engine.Drag("Canvas/ClothesUI/BoyShelf/boyShirt", 640, 300));
+        Drag("Canvas/ClothesUI/BoyShelf/boyShirt", 640, 300);
         Engine.Step(0.6f);
         Assert.Equal(ClothesUI.Instance.MiddleTargetTrans.position, Go("Canvas/ClothesUI/BoyShelf/boyShirt/Clothes").transform.position);
         Engine.Step(2.5f);
@@ -233,8 +234,7 @@ public class Shelves2Tests : System.IDisposable
         Open("Clothes", 3);
         Assert.True(Shown("Canvas/ClothesUI/GirlShelf"));
         Assert.False(Shown("Canvas/ClothesUI/BoyShelf"));
-        Tap("Canvas/ClothesUI/GirlShelf/girlSkirt");
-        Engine.Step(3f);
+        Tap("Canvas/ClothesUI/GirlShelf/girlSkirt", 3f);
         Assert.True(TaskManager.Instance.IsFinish(254));
         Assert.False(TaskManager.Instance.IsFinish(253));
     }
@@ -243,25 +243,22 @@ public class Shelves2Tests : System.IDisposable
     public void Dresser_ListedLipstickIsWornAndAnEyeShadowNotOnTheListIsWipedOff()
     {
         Open("Dresser");
-        Tap("Canvas/DresserUI/LipstickBtn");
-        Engine.Step(0.5f);
-        Tap("Canvas/DresserUI/Items/lipstickPink/Item");
-        Engine.Step(1.5f);
+        Tap("Canvas/DresserUI/LipstickBtn", 0.5f);
+        Tap("Canvas/DresserUI/Items/DressItem(Clone)[1]/Item", 1.5f);
         Assert.Equal("lipPink", Sprite("Canvas/DresserUI/Role/Lip"));
         Engine.Step(1f);
         Assert.True(TaskManager.Instance.IsFinish(270));
         Assert.Equal("你好棒啊！去其他货架看看吧！", Praise("DresserUI"));
 
-        Tap("Canvas/DresserUI/EyeshadowBtn");
-        Engine.Step(0.5f);
-        Assert.True(Engine.Drag("Canvas/DresserUI/Items/eyeShadowBlue/Item", 640, 360));
+        Tap("Canvas/DresserUI/EyeshadowBtn", 0.5f);
+        Drag("Canvas/DresserUI/Items/DressItem(Clone)[0]/Item", 640, 360);
         Engine.Step(1.5f);
         Assert.Equal("eyeBlue1", Sprite("Canvas/DresserUI/Role/Eye1"));
         Engine.Step(1f);
         Assert.Contains("♪ ErrorTask", log);
         Assert.False(Shown("Canvas/DresserUI/Role/Eye1"));
         Assert.True(Shown("Canvas/DresserUI/Role/Lip"));
-        Assert.Equal(Vector3.zero, Go("Canvas/DresserUI/Items/eyeShadowBlue/Item").transform.localPosition);
+        Assert.Equal(Vector3.zero, Go("Canvas/DresserUI/Items/DressItem(Clone)[0]/Item").transform.localPosition);
         Assert.False(TaskManager.Instance.IsFinish(271));
         Close("DresserUI");
     }
@@ -270,17 +267,110 @@ public class Shelves2Tests : System.IDisposable
     public void Dresser_SecondEyeShadowGoesOnTheSecondLayer()
     {
         Open("Dresser", 3);
-        Tap("Canvas/DresserUI/EyeshadowBtn");
-        Engine.Step(0.5f);
-        Tap("Canvas/DresserUI/Items/eyeShadowBlue/Item");
-        Engine.Step(2.5f);
+        Tap("Canvas/DresserUI/EyeshadowBtn", 0.5f);
+        Tap("Canvas/DresserUI/Items/DressItem(Clone)[0]/Item", 2.5f);
         Assert.Equal("eyeBlue1", Sprite("Canvas/DresserUI/Role/Eye1"));
         Assert.False(Shown("Canvas/DresserUI/Role/Eye2"));
         Assert.True(TaskManager.Instance.IsFinish(271));
 
-        Tap("Canvas/DresserUI/Items/eyeShadowPurple/Item");
-        Engine.Step(2.5f);
+        Tap("Canvas/DresserUI/Items/DressItem(Clone)[1]/Item", 2.5f);
         Assert.Equal("eyeBlue1", Sprite("Canvas/DresserUI/Role/Eye1"));
         Assert.Equal("eyePurple2", Sprite("Canvas/DresserUI/Role/Eye2"));
+    }
+
+    /// <summary>From the shop, the first item of the task list (the first task not done) leads to its shelf.</summary>
+    static void Next(string panel)
+    {
+        Tap("Canvas/GameUI/TaskScroll/Viewport/Content/ScrollShowItem(Clone)", 2f);
+        Assert.True(Shown("Canvas/" + panel), panel);
+    }
+
+    [Fact]
+    public void WholeDay_EveryTaskOnItsShelfThenTheCheckoutThenDayTwo()
+    {
+        Scene.Build();
+        Engine.Step(0.5f);
+        Tap("Canvas/MainsUI/StartBtn", 5f);
+
+        Next("SelectFruitUI");
+        string apples = "Canvas/SelectFruitUI/Shelf/Slot0/" + Go("Canvas/SelectFruitUI/Shelf/Slot0").transform.GetChild(0).name;
+        Tap(apples + "/Fruit0", 2f);
+        Tap(apples + "/Fruit1", 3f);
+        Close("SelectFruitUI");
+        Next("SnackUI");
+        for (int i = 0; i < 2; i++)
+        {
+            Tap("Canvas/SnackUI/Shelf/Snack130", 1.5f);
+            Tap("Canvas/SnackUI/Container", 2f);
+        }
+        Engine.Step(1f);
+        Close("SnackUI");
+        Next("CommodityUI");
+        Tap("Canvas/CommodityUI/Tutorial", 3f);
+        Close("CommodityUI");
+        Next("CakeUI");
+        for (int i = 0; i < 5; i++)
+        {
+            Tap("Canvas/CakeUI/Materials/Material0", 2f);
+        }
+        Close("CakeUI");
+        Next("DrinkUI");
+        Tap("Canvas/DrinkUI/Shelf/Drink201", 3f);
+        Close("DrinkUI");
+        Next("FishUI");
+        foreach (FishInfo f in FishUI.Instance.fishTaskLst)
+        {
+            DragTo("Canvas/FishUI/Net", FishUI.Instance.fishImgObjs.First(o => o.GetComponent<FishItem>().fishInfo == f));
+            Engine.Step(1.5f);
+        }
+        Close("FishUI");
+        Next("CookUI");
+        foreach (CookScrollShowItem c in CookUI.Instance.taskMaterialScriptsLst)
+        {
+            Tap(Cook(c.cookInfo), 1f);
+        }
+        Close("CookUI");
+        Next("ToyUI");
+        Tap("Canvas/ToyUI/Shelf/teddyBear", 2f);
+        Close("ToyUI");
+        Next("ClothesUI");
+        Tap("Canvas/ClothesUI/BoyShelf/boyShirt", 3f);
+        Close("ClothesUI");
+        Next("DresserUI");
+        Tap("Canvas/DresserUI/LipstickBtn", 0.5f);
+        Tap("Canvas/DresserUI/Items/DressItem(Clone)[0]/Item", 2.5f);
+        Assert.True(TaskManager.Instance.IsAllTaskFinish());
+        Tap("Canvas/DresserUI/CloseBtn", 3.5f);
+
+        Assert.True(Shown("Canvas/CounterUI"));
+        CounterUI counter = CounterUI.Instance;
+        for (int i = 0; i < 10; i++)
+        {
+            Tap("Canvas/CounterUI/Goods/CheckItem(Clone)[" + i + "]/Good");
+            for (int f = 0; f < 300 && counter.checkItemCount <= i; f++)
+            {
+                Engine.Frame();
+            }
+        }
+        Engine.Step(1.2f);
+        for (int s = 0; s < 4; s++)
+        {
+            for (int b = Go("Canvas/CounterUI/Money/Slot" + s).transform.childCount - 1; b >= 0; b--)
+            {
+                Tap("Canvas/CounterUI/Money/Slot" + s + "/Money(Clone)[" + b + "]");
+            }
+        }
+        Engine.Step(3f);
+        if (counter.isNeedChange)
+        {
+            Tap("Canvas/CounterUI/GetChangeBtn", 1f);
+        }
+        Assert.StartsWith("今天的任务已经完成了", Praise("CounterUI"));
+        Engine.Step(4f);
+
+        Assert.Equal(2, PlayerUtils.GetInt("GameDate", 1));
+        Assert.Equal(new[] { 102, 105, 131, 153, 200, 221 }, TaskManager.Instance.curTaskLst.Select(t => t.id));
+        Assert.True(Shown("Canvas/GameUI"));
+        Assert.Equal("第2天", Go("Canvas/GameUI/Tips").GetComponentInChildren<Text>().text);
     }
 }

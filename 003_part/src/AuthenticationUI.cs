@@ -37,6 +37,7 @@ public class AuthenticationUI : MonoBehaviour
 
     void Init()
     {
+        CreatPrefab();
     }
 
     /// <summary>

@@ -124,13 +124,15 @@ public class CakeUI : MonoBehaviour
         cakeMaterialDic.Add(182, new string[] { "cake1_3", "cake2_3", "cake3_1" });
         cakeMaterialDic.Add(183, new string[] { "cake1_2", "cake2_2", "cake3_2" });
 
-        // Only five of the six name lists are registered, so makeStep 1 to 5 index them; each list
-        // needs at least cakeMaterialImgs.Length entries.
+        // All six name lists are registered: makeStep 1 to 5 index the steps, and the sixth is shown
+        // once the fifth step's refresh slides the panel back; each list needs at least
+        // cakeMaterialImgs.Length entries.
         materialLst.Add(cakeMaterialNameLst1);
         materialLst.Add(cakeMaterialNameLst2);
         materialLst.Add(cakeMaterialNameLst3);
         materialLst.Add(cakeMaterialNameLst4);
         materialLst.Add(cakeMaterialNameLst5);
+        materialLst.Add(cakeMaterialNameLst6);
     }
 
     public void ShowMask()

@@ -102,11 +102,12 @@ public class CookItem : MonoBehaviour , IBeginDragHandler , IDragHandler , IEndD
 	public void OnMoveComplete()
 	{
 		// The target shows the cooked material whether or not this is a task item. CookUI decides
-		// what that means.
+		// what that means; it also marks a task item finished, so the check is taken before.
+		bool isTaskItem = CookUI.Instance.IsCookTaskItem(cookInfo.id);
 		CookUI.Instance.SetCookingImg(cookInfo.materialSpriteName , targetImg.gameObject , cookInfo.id);
 		isStopClick = false;
 		parent.SetSiblingIndex(depth);
-		if(CookUI.Instance.IsCookTaskItem(cookInfo.id))
+		if(isTaskItem)
 		{
 			// A used task ingredient stops taking raycasts and is hidden, so it cannot be used
 			// twice.

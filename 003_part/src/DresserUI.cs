@@ -132,6 +132,10 @@ public class DresserUI : MonoBehaviour
             dressItemObjLst[i].SetActive(true);
             dressItemScriptLst[i].Init(dressInfoLst[i]);
         }
+        for (int i = dressInfoLst.Count; i < dressItemObjLst.Count; i++)
+        {
+            dressItemObjLst[i].SetActive(false);
+        }
 
         PlayShowDressItemAnim();
     }

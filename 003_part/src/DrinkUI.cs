@@ -228,7 +228,7 @@ public class DrinkUI : MonoBehaviour
         //此步骤是关掉界面的时候打乱scrollview
         GameUI.Instance.gameControl.scrollView.Reset(TaskManager.Instance.GetNotFinishTaskLst());
         GameUI.ShowUI();
-        UIManager.instance.HidePanel("DrinkUI");
+        UIManager.instance.HidePanel("DrinkUI", true);
 
     }
 

@@ -156,7 +156,7 @@ public class FishUI : MonoBehaviour
         //此步骤是关掉界面的时候打乱scrollview
         GameUI.Instance.gameControl.scrollView.Reset(TaskManager.Instance.GetNotFinishTaskLst());
         GameUI.ShowUI();
-        UIManager.instance.HidePanel("FishUI");
+        UIManager.instance.HidePanel("FishUI", true);
     }
 
     public FishItem CheckFish(Vector3 pos)

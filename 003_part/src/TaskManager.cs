@@ -90,7 +90,7 @@ public class TaskManager : MonoBehaviour
         if (taskLst != null && taskLst.Count > 0)
         {
             //如果存档内容不需要重置
-            if (PlayerUtils.GetInt("GameDate", 1) < taskLst.Count)
+            if (PlayerUtils.GetInt("GameDate", 1) <= taskLst.Count)
             {
                 curTaskLst = GetDetailTask(PlayerUtils.GetInt("GameDate", 1));
             }
@@ -476,8 +476,8 @@ public class TaskManager : MonoBehaviour
     /// </summary>
     public void GetNextDayTask()
     {
-        // Mirrors Init but uses > instead of <, so a day number equal to the table size loads that
-        // day here.
+        // Mirrors Init: a day number past the table's end resets to a random day, and the last day
+        // loads as listed.
         if (PlayerUtils.GetInt("GameDate", 1) > taskLst.Count)
         {
             ResetTask();

@@ -44,11 +44,13 @@ public static class Program
                     Wait(0);
                     break;
                 case "drag":
-                    int i = arg.LastIndexOf(' ', arg.LastIndexOf(' ') - 1);
-                    string[] xy = arg.Substring(i + 1).Split(' ');
-                    if (!Input(arg.Substring(0, i), p => Engine.Drag(p, Num(xy[0]), Num(xy[1]))))
+                    // drag PATH X Y (screen point) or drag PATH TOPATH (to that object's screen point)
+                    string[] d = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    GameObject to = d.Length == 2 ? Engine.Find(d[1]) : null;
+                    Vector3 p = to != null ? Camera.main.WorldToScreenPoint(to.transform.position) : d.Length == 3 ? new Vector3(Num(d[1]), Num(d[2])) : Vector3.zero;
+                    if ((to == null && d.Length != 3) || !Input(d[0], x => Engine.Drag(x, p.x, p.y)))
                     {
-                        Console.WriteLine("not found or inactive: " + arg.Substring(0, i));
+                        Console.WriteLine("not found or inactive: " + arg);
                     }
                     Wait(0);
                     break;
@@ -57,6 +59,10 @@ public static class Program
                     break;
                 case "tree":
                     Console.Write(Engine.Tree(arg));
+                    foreach (string label in GUI.labels)
+                    {
+                        Console.WriteLine("[gui label] " + label.Replace("\n", " "));
+                    }
                     break;
                 case "gui":
                     Engine.Gui(arg);
@@ -72,7 +78,7 @@ public static class Program
                     Engine.Quit();
                     return;
                 default:
-                    Console.WriteLine("commands: tap PATH | drag PATH X Y | wait SECONDS | tree [PATH] | gui LABEL | pause | resume | quit");
+                    Console.WriteLine("commands: tap PATH | drag PATH X Y | drag PATH TOPATH | wait SECONDS | tree [PATH] | gui LABEL | pause | resume | quit");
                     break;
             }
         }

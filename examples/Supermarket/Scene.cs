@@ -14,6 +14,7 @@ public static partial class Scene
     public static GameObject TipPrefab;
     static GameObject scrollItemPrefab;
     static UIManager ui;
+    static GameObject umeng;
 
     static partial void BuildShelves1();
     static partial void BuildShelves2();
@@ -166,7 +167,7 @@ public static partial class Scene
         canvas.SetActive(false);
         Canvas = canvas.GetComponent<RectTransform>();
         Canvas.localScale = new Vector3(0.01f, 0.01f, 1);
-        canvas.AddComponent<UnityEngine.Canvas>();
+        canvas.AddComponent<UnityEngine.Canvas>().renderMode = RenderMode.ScreenSpaceCamera;
 
         BuildManagers();
         BuildPrefabs();
@@ -177,6 +178,7 @@ public static partial class Scene
         BuildShelves2();
 
         Root.SetActive(true);
+        umeng.SetActive(true);
         canvas.SetActive(true);
         ui.ShowPanel(UIPanelName.MainUI);
     }
@@ -199,17 +201,13 @@ public static partial class Scene
         ui = Node("UIManager", r).AddComponent<UIManager>();
         ui.canvas = Canvas;
         ui.panelPrefabs = new List<GameObject>();
-        // The SDK objects live on across scene loads; a rebuilt scene finds them already there.
-        if (Object.FindObjectOfType<UmengManager>() == null)
-        {
-            GameObject umeng = new GameObject("UMengSDK");
-            umeng.SetActive(false);
-            UMengSDK sdk = umeng.AddComponent<UMengSDK>();
-            sdk.appKey = "5b0e2c8df43e4817b3000061";
-            sdk.channelName = "Supermarket";
-            umeng.AddComponent<UmengManager>();
-            umeng.SetActive(true);
-        }
+        // The SDK object, a root of its own: it keeps itself across scene loads.
+        umeng = new GameObject("UMengSDK");
+        umeng.SetActive(false);
+        UMengSDK sdk = umeng.AddComponent<UMengSDK>();
+        sdk.appKey = "supermarket-app-key";
+        sdk.channelName = "Supermarket";
+        umeng.AddComponent<UmengManager>();
     }
 
     static void BuildMenu()
@@ -222,7 +220,7 @@ public static partial class Scene
         Btn("AboutBtn", t, () => UIManager.instance.ShowPanel(UIPanelName.AboutUI), 550, 300);
 
         AuthenticationUI auth = Panel<AuthenticationUI>(UIPanelName.AuthenticationUI);
-        Button ans = Btn("Answer", Prefabs);
+        Image ans = Img("Answer", Prefabs);
         AnswerPrefab ap = ans.gameObject.AddComponent<AnswerPrefab>();
         ap.selectBkg = Img("SelectBkg", ans.transform);
         ap.answerImg = Img("AnswerImg", ans.transform, 0, 0, null, 80, 80);

@@ -240,6 +240,7 @@ public static partial class Scene
                 k.cakeMaterialNameLst3.Add("cake3_" + (i + 1));
                 k.cakeMaterialNameLst4.Add("cake4_" + (i + 1));
                 k.cakeMaterialNameLst5.Add("cake5_" + (i + 1));
+                k.cakeMaterialNameLst6.Add("cake6_" + (i + 1));
             }
 
             // The cake: three layers on the stand, then the box and its ribbon.
@@ -253,7 +254,7 @@ public static partial class Scene
                 k.cakeMakeImgs[i] = Img("Layer" + (i + 1), i < 3 ? k.cakeParentTrans : k.boxParentTrans, 0, i < 3 ? -80 + i * 70 : 0, null, 260 - i % 3 * 40, 80);
                 Hidden(k.cakeMakeImgs[i].gameObject);
             }
-            k.cakePackageAnim = Anim(cake, ("PackageCake", Clip("PackageCake", 1f)));
+            k.cakePackageAnim = Anim(cake, ("PackageCake", Clip("PackageCake", 1.5f)));
             k.isTaskTargetTrans = Node("TaskTarget", cake.transform).transform;
             k.notTaskTargetTrans = Node("NotTaskTarget", t, 350, -250).transform;
             k.mask = Mask(t);

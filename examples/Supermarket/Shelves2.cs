@@ -6,23 +6,6 @@ using UnityEngine.UI;
 
 public static partial class Scene
 {
-    /// <summary>
-    /// Start-side helper, not a game script: names a prefab copy after the sprite its image shows ("cookBeef",
-    /// "lipstickRed"), so typed commands and tests can tell the copies the game instantiates apart by path.
-    /// </summary>
-    public class NameBySprite : MonoBehaviour
-    {
-        public Image img;
-
-        void LateUpdate()
-        {
-            if (img.sprite != null && name != img.sprite.name)
-            {
-                name = img.sprite.name;
-            }
-        }
-    }
-
     static List<ZWItem> shelfItems;
 
     static string ItemSprite(int id)
@@ -138,7 +121,6 @@ public static partial class Scene
         ci.materialImg = Img("Material", b.transform, 0, 0, null, 150, 50);
         ci.parent = cell.transform;
         b.onClick.AddListener(ci.OnClickBtn);
-        cell.AddComponent<NameBySprite>().img = ci.selfImg;
         cook.cookItemObj = cell;
         cook.dragMaterialParent = Node("DragParent", t).transform;
 
@@ -274,7 +256,6 @@ public static partial class Scene
             ("Lipstick", Clip("Lipstick", 1f, (0.5f, "SetRoleDresser"))));
         b.gameObject.AddComponent<AnimControl>();
         b.onClick.AddListener(di.OnBtnClick);
-        root.AddComponent<NameBySprite>().img = di.dressImg;
         dresser.dressItemObj = root;
 
         dresser.scrollView = TaskScroll(t);

@@ -72,6 +72,7 @@ namespace UnityEngine
             inEndOfFrame = true;
             RunCoroutines(true);
             inEndOfFrame = false;
+            GUI.labels.Clear();
             Broadcast("OnGUI");
             foreach (KeyValuePair<Object, double> p in pendingDestroy.ToArray())
                 if (clock >= p.Value - 1e-6) { pendingDestroy.Remove(p); Object.DestroyImmediate(p.Key); }

@@ -1,5 +1,7 @@
 // Stands in for the Unity engine: the immediate-mode GUI. Nothing is drawn; a button "is clicked" when
-// Engine.Gui(label) asked for it on this OnGUI pass.
+// Engine.Gui(label) asked for it on this OnGUI pass; labels keeps the texts drawn on the last pass.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public static class GUI
@@ -12,6 +14,8 @@ namespace UnityEngine
             Engine.guiPending = null;
             return true;
         }
-        public static void Label(Rect position, string text) { }
+        public static readonly List<string> labels = new List<string>();
+
+        public static void Label(Rect position, string text) { labels.Add(text); }
     }
 }

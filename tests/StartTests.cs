@@ -1,0 +1,285 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Umeng;
+using Xunit;
+
+/// <summary>
+/// The scene the start builds, driven by taps, drags and frames: the menu, the shop, the checkout and the next day,
+/// the gate panel, the FPS overlay and the Umeng reports.
+/// </summary>
+public class StartTests : System.IDisposable
+{
+    readonly List<string> log = new List<string>();
+
+    public StartTests()
+    {
+        Engine.Reset();
+        Application.persistentDataPath = Directory.CreateTempSubdirectory("start").FullName;
+        PlayerPrefs.DeleteAll();
+        Analytics.Reports.Clear();
+        Application.logMessageReceived += Log;
+        Scene.Build();
+        Engine.Step(0.5f);
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= Log;
+    }
+
+    void Log(string condition, string stackTrace, LogType type)
+    {
+        log.Add(condition);
+    }
+
+    static bool Shown(string path)
+    {
+        GameObject go = Engine.Find(path);
+        return go != null && go.activeInHierarchy;
+    }
+
+    static void Tap(string path, float wait = 0.1f)
+    {
+        Assert.True(Program.Input(path, Engine.Tap), path);
+        Engine.Step(wait);
+    }
+
+    static Transform Content
+    {
+        get { return Engine.Find("Canvas/GameUI/Shop/Content").transform; }
+    }
+
+    static string Sprite(string path)
+    {
+        return Engine.Find(path).GetComponent<Image>().sprite.name;
+    }
+
+    /// <summary>Start from the menu, then the day's list flies into the task list.</summary>
+    void OpenShop()
+    {
+        Tap("Canvas/MainsUI/StartBtn", 5);
+    }
+
+    [Fact]
+    public void MenuMusicThenStartShowsTheDayAndItsListFlyingIn()
+    {
+        Assert.Contains("♪ MainBGM", log);
+        Tap("Canvas/MainsUI/StartBtn", 1.2f);
+        Assert.True(Shown("Canvas/GameUI"));
+        Assert.False(Shown("Canvas/MainsUI"));
+        Assert.Contains("♪ GameBGM", log);
+        Assert.Equal("第1天", Engine.Find("Canvas/GameUI/Tips").GetComponentInChildren<Text>().text);
+        Transform show = Engine.Find("Canvas/GameUI/TaskShow/Content").transform;
+        Assert.Equal(10, show.childCount);
+        Assert.Equal("apple", show.GetChild(0).GetComponent<Image>().sprite.name);
+        Assert.False(Shown("Canvas/GameUI/Menu"));
+        Engine.Step(3);
+        Assert.False(Shown("Canvas/GameUI/TaskShow"));
+        Assert.True(Shown("Canvas/GameUI/Menu"));
+        Assert.Equal(new[] { "♪ Need", "♪ SuccessGet" }, log.Where(l => l == "♪ Need" || l == "♪ SuccessGet").ToArray());
+        Transform list = Engine.Find("Canvas/GameUI/TaskScroll/Viewport/Content").transform;
+        Assert.Equal(10, list.childCount);
+        Assert.Equal("lipstick", list.GetChild(9).GetChild(0).GetComponent<Image>().sprite.name);
+    }
+
+    [Fact]
+    public void AisleStepsLeftAndRightWithinItsBounds()
+    {
+        OpenShop();
+        Tap("Canvas/GameUI/Menu/LeftBtn", 1.1f);
+        Assert.Equal(-400, Content.localPosition.x, 1);
+        for (int i = 0; i < 6; i++)
+        {
+            Tap("Canvas/GameUI/Menu/LeftBtn", 1.1f);
+        }
+        Assert.Equal(-2330, Content.localPosition.x, 1);
+        Tap("Canvas/GameUI/Menu/RightBtn", 1.1f);
+        Assert.Equal(-1930, Content.localPosition.x, 1);
+        for (int i = 0; i < 6; i++)
+        {
+            Tap("Canvas/GameUI/Menu/RightBtn", 1.1f);
+        }
+        Assert.Equal(0, Content.localPosition.x, 1);
+    }
+
+    [Fact]
+    public void TaskListScrollsDownARowAndBackUp()
+    {
+        OpenShop();
+        Transform list = Engine.Find("Canvas/GameUI/TaskScroll/Viewport/Content").transform;
+        Tap("Canvas/GameUI/DownBtn", 0.6f);
+        Tap("Canvas/GameUI/DownBtn", 0.6f);
+        Assert.Equal(180, list.localPosition.y, 1);
+        Tap("Canvas/GameUI/UpBtn", 0.6f);
+        Assert.Equal(90, list.localPosition.y, 1);
+        Tap("Canvas/GameUI/UpBtn", 0.6f);
+        Tap("Canvas/GameUI/UpBtn", 0.6f);
+        Assert.Equal(0, list.localPosition.y, 1);
+    }
+
+    [Fact]
+    public void FirstDayTutorialFingerTakesTheAisleToTheCommodityShelf()
+    {
+        OpenShop();
+        Assert.True(Shown("Canvas/GameUI/Tutorial/Finger"));
+        Tap("Canvas/GameUI/Tutorial/Finger", 1.5f);
+        Assert.Contains("♪ Cup", log);
+        Assert.Equal(-920, Content.localPosition.x, 1);
+        Assert.Equal("CommodityUI", LoadingUI.showPnaelName);
+        Assert.False(Shown("Canvas/GameUI"));
+        Assert.Null(Engine.Find("Canvas/GameUI/Tutorial"));
+    }
+
+    [Fact]
+    public void CloseReturnsToTheMenuAndStartShowsTheShopAgain()
+    {
+        OpenShop();
+        TaskManager.Instance.FinishSubTask(100);
+        Tap("Canvas/GameUI/Menu/CloseBtn");
+        Assert.True(Shown("Canvas/MainsUI"));
+        Assert.False(Shown("Canvas/GameUI"));
+        Assert.False(TaskManager.Instance.IsFinish(100));
+        Tap("Canvas/MainsUI/StartBtn");
+        Assert.True(Shown("Canvas/GameUI/Menu"));
+        Assert.False(Shown("Canvas/GameUI/TaskShow"));
+        Assert.Equal(10, Engine.Find("Canvas/GameUI/TaskScroll/Viewport/Content").transform.childCount);
+    }
+
+    /// <summary>Back from a shelf with every task of the day done: the aisle goes to the counter. The seed picks
+    /// the counter's draw of change due (1: change, 3: none).</summary>
+    void FinishDayAndGoToCounter(int seed = 1)
+    {
+        OpenShop();
+        foreach (SubTaskItem task in TaskManager.Instance.curTaskLst)
+        {
+            TaskManager.Instance.FinishSubTask(task.id);
+        }
+        UIManager.instance.HidePanel("GameUI");
+        Random.InitState(seed);
+        LoadingUI.Show("GameUI");
+        Engine.Step(2.5f);
+        Assert.Equal(-242, Content.localPosition.x, 1);
+        Engine.Step(0.6f);
+    }
+
+    [Fact]
+    public void ShopWithEveryTaskDoneMovesToTheCounter()
+    {
+        FinishDayAndGoToCounter();
+        Assert.Contains("♪ AllBought", log);
+        Assert.False(Shown("Canvas/GameUI"));
+        Assert.True(Shown("Canvas/CounterUI"));
+        Assert.Contains("♪ CounterBGM", log);
+        Engine.Step(0.2f);
+        Assert.Equal(10, Engine.Find("Canvas/CounterUI/Goods").transform.childCount);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void CheckoutScansPaysTakesChangeWhenDueAndBeginsTheNextDay(bool change)
+    {
+        FinishDayAndGoToCounter(change ? 1 : 3);
+        Engine.Step(0.2f);
+        CounterUI counter = CounterUI.Instance;
+        List<int> cash = new List<int>();
+        for (int i = 0; i < 10; i++)
+        {
+            Tap("Canvas/CounterUI/Goods/CheckItem(Clone)[" + i + "]/Good");
+            for (int f = 0; f < 300 && counter.checkItemCount <= i; f++)
+            {
+                Engine.Frame();
+            }
+            Assert.Equal(i + 1, counter.checkItemCount);
+            cash.Add(counter.cash);
+        }
+        Assert.Contains("♪ CheckScan", log);
+        int price = counter.price;
+        Assert.Equal(change, counter.isNeedChange);
+        Assert.Equal(change ? 55 : 50, price);
+        Assert.True(cash[0] > 0 && cash.Zip(cash.Skip(1), (a, b) => a < b).All(up => up) && cash[9] == price);
+        Assert.Equal("num" + price / 10 + "B", Sprite("Canvas/CounterUI/Price1"));
+        Assert.Equal("num" + price % 10 + "B", Sprite("Canvas/CounterUI/Price2"));
+
+        Engine.Step(1.2f);
+        Assert.True(Shown("Canvas/CounterUI/Roles/RoleBody"));
+        Assert.Contains("♪ pay", log);
+        List<string> bills = new List<string>();
+        for (int s = 0; s < 4; s++)
+        {
+            string slot = "Canvas/CounterUI/Money/Slot" + s;
+            for (int b = 0; b < Engine.Find(slot).transform.childCount; b++)
+            {
+                bills.Add(slot + "/Money(Clone)[" + b + "]");
+            }
+        }
+        Assert.Equal(counter.moneyCount, bills.Count);
+        Vector3 to = Camera.main.WorldToScreenPoint(counter.setMoneyTrans.position);
+        Assert.True(Program.Input(bills[0], p => Engine.Drag(p, to.x, to.y)));
+        foreach (string bill in bills.Skip(1))
+        {
+            Tap(bill);
+        }
+        Engine.Step(0.7f);
+        int paid = change ? 60 : 50;
+        Assert.Equal("num" + paid / 10, Sprite("Canvas/CounterUI/Cash1"));
+        Assert.Equal("num" + paid % 10, Sprite("Canvas/CounterUI/Cash2"));
+        if (change)
+        {
+            Engine.Step(2);
+            Assert.Contains("♪ back", log);
+            Tap("Canvas/CounterUI/GetChangeBtn", 0.8f);
+        }
+        else
+        {
+            Engine.Step(1);
+        }
+        Assert.Contains("♪ Great", log);
+        Assert.StartsWith("今天的任务已经完成了", Engine.Find("Canvas/CounterUI/Tips").GetComponentInChildren<Text>().text);
+
+        Engine.Step(3.6f);
+        Assert.Null(Engine.Find("Canvas/CounterUI"));
+        Assert.Equal(2, PlayerUtils.GetInt("GameDate", 1));
+        Engine.Step(1.2f);
+        Assert.True(Shown("Canvas/GameUI"));
+        Assert.Equal("第2天", Engine.Find("Canvas/GameUI/Tips").GetComponentInChildren<Text>().text);
+        Assert.Equal(new[] { 102, 105, 131, 153, 200, 221 }, TaskManager.Instance.curTaskLst.Select(t => t.id).ToArray());
+        Assert.Equal(6, Engine.Find("Canvas/GameUI/TaskShow/Content").transform.childCount);
+    }
+
+    [Fact]
+    public void GatePanelOpensAndCloses()
+    {
+        Tap("Canvas/MainsUI/GateBtn");
+        Assert.True(Shown("Canvas/AuthenticationUI"));
+        Assert.Equal(6, Engine.Find("Canvas/AuthenticationUI/Answers").transform.childCount);
+        Tap("Canvas/AuthenticationUI/CloseBtn");
+        Assert.False(Shown("Canvas/AuthenticationUI"));
+        Assert.True(Shown("Canvas/MainsUI"));
+    }
+
+    [Fact]
+    public void FpsOverlayDrawsOnlyWhenShowFpsIsSet()
+    {
+        Engine.Step(0.5f);
+        Assert.DoesNotContain(GUI.labels, l => l.StartsWith("FPS:"));
+        Object.FindObjectOfType<FpsDisplayState>().ShowFPS = true;
+        Engine.Step(0.5f);
+        Assert.Contains(GUI.labels, l => l.StartsWith("FPS:30") && l.Contains("MB\nTotalReserved:"));
+    }
+
+    [Fact]
+    public void UmengReportsStartPauseResumeQuitAndTheDemoButtons()
+    {
+        Engine.Pause();
+        Engine.Resume();
+        Engine.Gui("StartLevel");
+        Engine.Gui("FinishLevel");
+        Engine.Quit();
+        Assert.Equal(new[] { "start appKey=app key channel=App Store", "log on", "start appKey=supermarket-app-key channel=Supermarket",
+            "pause", "resume", "start level your level name", "finish level your level name", "kill process" }, Analytics.Reports.Distinct().ToArray());
+    }
+}
