@@ -125,6 +125,8 @@ public class DataTests
         }
         Assert.Contains(again, days);
         Assert.Null(tm.GetDetailTask(11));
+        // A game started on the last day loads that day as listed.
+        Assert.Equal(days[9], Ids(Managers(10).curTaskLst));
     }
 
     [Fact]

@@ -124,6 +124,24 @@ public class Shelves2Tests : System.IDisposable
     }
 
     [Fact]
+    public void Fish_ReopenedOnALaterFishDayListsFishToCatch()
+    {
+        Open("Fish");
+        foreach (FishInfo task in FishUI.Instance.fishTaskLst.ToList())
+        {
+            DragTo("Canvas/FishUI/Net", FishUI.Instance.fishImgObjs.First(f => f.GetComponent<FishItem>().fishInfo.id == task.id));
+            Engine.Step(1.5f);
+        }
+        Close("FishUI");
+        // As the checkout ends a day; day 4 lists the fish again.
+        PlayerUtils.Save("GameDate", 4);
+        TaskManager.Instance.GetNextDayTask();
+        Tap("Canvas/GameUI/Shop/Content/Fish", 1f);
+        Assert.NotEmpty(FishUI.Instance.fishTaskLst);
+        Assert.DoesNotContain(FishUI.Instance.fishTaskLst, f => f.isFinish);
+    }
+
+    [Fact]
     public void Fish_NetReleasedOverWaterCatchesNothing()
     {
         Open("Fish");
@@ -163,6 +181,8 @@ public class Shelves2Tests : System.IDisposable
         Assert.All(cook.taskMaterialScriptsLst, s => Assert.True(s.finishImg.gameObject.activeSelf));
         Assert.True(TaskManager.Instance.IsFinish(210));
         Assert.True(Shown("Canvas/CookUI/Burger/Cream"));
+        Assert.All(task, c => Assert.False(Go(Cook(c)).activeSelf));
+        Assert.True(Go(Cook(wrong)).activeSelf);
         Assert.Equal("你好棒啊！去其他货架看看吧！", Praise("CookUI"));
         Close("CookUI");
     }
@@ -251,6 +271,7 @@ public class Shelves2Tests : System.IDisposable
         Assert.Equal("你好棒啊！去其他货架看看吧！", Praise("DresserUI"));
 
         Tap("Canvas/DresserUI/EyeshadowBtn", 0.5f);
+        Assert.False(Go("Canvas/DresserUI/Items/DressItem(Clone)[2]").activeSelf);
         Drag("Canvas/DresserUI/Items/DressItem(Clone)[0]/Item", 640, 360);
         Engine.Step(1.5f);
         Assert.Equal("eyeBlue1", Sprite("Canvas/DresserUI/Role/Eye1"));
