@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,52 +7,8 @@ using Xunit;
 /// <summary>
 /// The fruit, snack, commodity, cake and drink shelves of the scene the start builds, driven by taps, drags and frames.
 /// </summary>
-public class Shelves1Tests : System.IDisposable
+public class Shelves1Tests : SceneTest
 {
-    readonly List<string> log = new List<string>();
-
-    public Shelves1Tests()
-    {
-        Engine.Reset();
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("shelves1").FullName;
-        PlayerPrefs.DeleteAll();
-        Application.logMessageReceived += Log;
-    }
-
-    public void Dispose()
-    {
-        Application.logMessageReceived -= Log;
-    }
-
-    void Log(string condition, string stackTrace, LogType type)
-    {
-        log.Add(type == LogType.Exception ? "Exception: " + condition : condition);
-    }
-
-    static GameObject Go(string path)
-    {
-        GameObject go = Engine.Find(path);
-        Assert.True(go != null, path);
-        return go;
-    }
-
-    static bool Shown(string path)
-    {
-        GameObject go = Engine.Find(path);
-        return go != null && go.activeInHierarchy;
-    }
-
-    static string Sprite(string path)
-    {
-        return Go(path).GetComponent<Image>().sprite.name;
-    }
-
-    static void Tap(string path, float wait)
-    {
-        Assert.True(Program.Input(path, Engine.Tap), path);
-        Engine.Step(wait);
-    }
-
     static void DragTo(string path, string target, float wait)
     {
         Vector3 p = Camera.main.WorldToScreenPoint(Go(target).transform.position);
@@ -81,12 +36,6 @@ public class Shelves1Tests : System.IDisposable
         Shop(day, tutorial);
         Tap("Canvas/GameUI/Shop/Content/" + category, 1);
         Assert.False(Shown("Canvas/GameUI"));
-    }
-
-    static string Praise(string panel)
-    {
-        Text t = Go("Canvas/" + panel + "/Tips").GetComponentInChildren<Text>();
-        return t == null ? null : t.text;
     }
 
     int Sounds(string clip)

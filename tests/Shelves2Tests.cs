@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,52 +8,8 @@ using Xunit;
 /// The fish, cook, toy, clothes and dresser shelves of the scene the start builds, driven by taps and drags,
 /// and the whole day from the main menu to day 2.
 /// </summary>
-public class Shelves2Tests : System.IDisposable
+public class Shelves2Tests : SceneTest
 {
-    readonly List<string> log = new List<string>();
-
-    public Shelves2Tests()
-    {
-        Engine.Reset();
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("shelves2").FullName;
-        PlayerPrefs.DeleteAll();
-        Application.logMessageReceived += Log;
-    }
-
-    public void Dispose()
-    {
-        Application.logMessageReceived -= Log;
-    }
-
-    void Log(string condition, string stackTrace, LogType type)
-    {
-        log.Add(condition);
-    }
-
-    static GameObject Go(string path)
-    {
-        GameObject go = null;
-        Assert.True(Program.Input(path, p => (go = Engine.Find(p)) != null), path);
-        return go;
-    }
-
-    static bool Shown(string path)
-    {
-        GameObject go = Engine.Find(path);
-        return go != null && go.activeInHierarchy;
-    }
-
-    static string Sprite(string path)
-    {
-        return Go(path).GetComponent<Image>().sprite.name;
-    }
-
-    static void Tap(string path, float wait = 0)
-    {
-        Assert.True(Program.Input(path, Engine.Tap), path);
-        Engine.Step(wait);
-    }
-
     static void Drag(string path, float x, float y)
     {
         Assert.True(Program.Input(path, p => Engine.Drag(p, x, y)), path);
@@ -87,12 +42,6 @@ public class Shelves2Tests : System.IDisposable
     {
         Vector3 p = Camera.main.WorldToScreenPoint(target.transform.position);
         Drag(path, p.x, p.y);
-    }
-
-    static string Praise(string panel)
-    {
-        Text t = Go("Canvas/" + panel + "/Tips").GetComponentInChildren<Text>();
-        return t == null ? null : t.text;
     }
 
     [Fact]

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,51 +9,18 @@ using Xunit;
 /// The scene the start builds, driven by taps, drags and frames: the menu, the shop, the checkout and the next day,
 /// the gate panel, the FPS overlay and the Umeng reports.
 /// </summary>
-public class StartTests : System.IDisposable
+public class StartTests : SceneTest
 {
-    readonly List<string> log = new List<string>();
-
     public StartTests()
     {
-        Engine.Reset();
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("start").FullName;
-        PlayerPrefs.DeleteAll();
         Analytics.Reports.Clear();
-        Application.logMessageReceived += Log;
         Scene.Build();
         Engine.Step(0.5f);
-    }
-
-    public void Dispose()
-    {
-        Application.logMessageReceived -= Log;
-    }
-
-    void Log(string condition, string stackTrace, LogType type)
-    {
-        log.Add(condition);
-    }
-
-    static bool Shown(string path)
-    {
-        GameObject go = Engine.Find(path);
-        return go != null && go.activeInHierarchy;
-    }
-
-    static void Tap(string path, float wait = 0.1f)
-    {
-        Assert.True(Program.Input(path, Engine.Tap), path);
-        Engine.Step(wait);
     }
 
     static Transform Content
     {
         get { return Engine.Find("Canvas/GameUI/Shop/Content").transform; }
-    }
-
-    static string Sprite(string path)
-    {
-        return Engine.Find(path).GetComponent<Image>().sprite.name;
     }
 
     /// <summary>Start from the menu, then the day's list flies into the task list.</summary>

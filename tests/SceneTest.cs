@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// A test on the scene the start builds: a fresh scene and saved data, the log and sounds collected, and
+/// taps by path (a segment "name[i]" picks the i-th of same-named siblings, as the start's commands do).
+/// </summary>
+public abstract class SceneTest : System.IDisposable
+{
+    protected readonly List<string> log = new List<string>();
+
+    protected SceneTest()
+    {
+        Engine.Reset();
+        Application.persistentDataPath = Directory.CreateTempSubdirectory("scene").FullName;
+        PlayerPrefs.DeleteAll();
+        Application.logMessageReceived += Log;
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= Log;
+    }
+
+    void Log(string condition, string stackTrace, LogType type)
+    {
+        log.Add(type == LogType.Exception ? "Exception: " + condition : condition);
+    }
+
+    protected static GameObject Go(string path)
+    {
+        GameObject go = null;
+        Assert.True(Program.Input(path, p => (go = Engine.Find(p)) != null), path);
+        return go;
+    }
+
+    protected static bool Shown(string path)
+    {
+        GameObject go = Engine.Find(path);
+        return go != null && go.activeInHierarchy;
+    }
+
+    protected static string Sprite(string path)
+    {
+        return Go(path).GetComponent<Image>().sprite.name;
+    }
+
+    protected static void Tap(string path, float wait = 0.1f)
+    {
+        Assert.True(Program.Input(path, Engine.Tap), path);
+        Engine.Step(wait);
+    }
+
+    protected static string Praise(string panel)
+    {
+        Text t = Go("Canvas/" + panel + "/Tips").GetComponentInChildren<Text>();
+        return t == null ? null : t.text;
+    }
+}
