@@ -11,11 +11,12 @@ using Xunit;
 public abstract class SceneTest : System.IDisposable
 {
     protected readonly List<string> log = new List<string>();
+    readonly string dataPath = Directory.CreateTempSubdirectory("scene").FullName;
 
     protected SceneTest()
     {
         Engine.Reset();
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("scene").FullName;
+        Application.persistentDataPath = dataPath;
         PlayerPrefs.DeleteAll();
         Application.logMessageReceived += Log;
     }
@@ -23,6 +24,7 @@ public abstract class SceneTest : System.IDisposable
     public void Dispose()
     {
         Application.logMessageReceived -= Log;
+        Directory.Delete(dataPath, true);
     }
 
     void Log(string condition, string stackTrace, LogType type)

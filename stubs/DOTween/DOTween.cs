@@ -1,34 +1,21 @@
-// Stands in for DOTween (DG.Tweening): tweens, sequences, eases, loops and the Transform/Graphic shortcuts the game uses.
+// Stands in for DOTween (DG.Tweening): tweens, sequences, eases, loops and the Transform shortcuts the game uses.
 // Tweens advance in the engine's frame loop: a hidden runner on a DontDestroyOnLoad object updates them each frame
 // with Time.deltaTime; a tween whose target is destroyed is dropped. Start values are taken when a tween starts.
 // A shake goes back and forth along its strength (alternating, not random), fading out, and ends at its start value.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Yoyo }
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-
-    public enum Ease
-    {
-        Unset, Linear,
-        InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo,
-        InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack,
-        InBounce, OutBounce, InOutBounce
-    }
+    public enum Ease { Linear, OutQuad, OutBack }
 
     public static class DOTween
     {
-        public static Ease defaultEaseType = Ease.OutQuad;
-        public static bool defaultAutoKill = true;
-
         public static Sequence Sequence()
         {
             Sequence s = new Sequence();
@@ -38,52 +25,23 @@ namespace DG.Tweening
 
         internal static float Evaluate(Ease ease, float t)
         {
-            if (ease == Ease.Unset) ease = defaultEaseType;
             if (ease == Ease.Linear) return t;
-            int family = ((int)ease - 2) / 3, kind = ((int)ease - 2) % 3;
-            if (kind == 0) return In(family, t);
-            if (kind == 1) return 1 - In(family, 1 - t);
-            return t < 0.5f ? In(family, 2 * t) / 2 : 1 - In(family, 2 - 2 * t) / 2;
-        }
-
-        // The "in" curve of each ease family, in the order of the Ease enum.
-        static float In(int family, float t)
-        {
-            switch (family)
-            {
-                case 0: return 1 - (float)Math.Cos(t * Math.PI / 2);
-                case 1: return t * t;
-                case 2: return t * t * t;
-                case 3: return t * t * t * t;
-                case 4: return t * t * t * t * t;
-                case 5: return t <= 0 ? 0 : (float)Math.Pow(2, 10 * (t - 1));
-                case 6: return 1 - (float)Math.Sqrt(1 - t * t);
-                case 7: return t <= 0 || t >= 1 ? t : -(float)(Math.Pow(2, 10 * (t - 1)) * Math.Sin((t - 1.075) * 2 * Math.PI / 0.3));
-                case 8: return t * t * (2.70158f * t - 1.70158f);
-                default: return 1 - OutBounce(1 - t);
-            }
-        }
-
-        static float OutBounce(float t)
-        {
-            if (t < 1 / 2.75f) return 7.5625f * t * t;
-            if (t < 2 / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
-            if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
-            t -= 2.625f / 2.75f;
-            return 7.5625f * t * t + 0.984375f;
+            // OutQuad and OutBack: one minus the "in" curve at 1 - t.
+            float u = 1 - t;
+            return 1 - (ease == Ease.OutBack ? u * u * (2.70158f * u - 1.70158f) : u * u);
         }
     }
 
     public abstract class Tween
     {
-        internal float duration, delay, delayLeft, elapsed;
+        internal float duration, elapsed;
         internal int loops = 1, completedLoops;
         internal LoopType loopType;
-        internal Ease ease = DOTween.defaultEaseType;
-        internal bool autoKill = DOTween.defaultAutoKill, playing = true, backwards, started, complete, killed, relative, nested;
+        internal Ease ease = Ease.OutQuad;
+        internal bool autoKill = true, playing = true, backwards, started, complete, killed, nested;
         internal TweenCallback onComplete, onStepComplete;
 
-        internal float Full { get { return loops < 0 ? float.PositiveInfinity : duration * loops; } }
+        internal float Full { get { return duration * loops; } }
 
         internal abstract void Startup();
         internal abstract void Apply(int loop, float pos);
@@ -100,13 +58,6 @@ namespace DG.Tweening
                 if (elapsed <= 0) playing = false;
                 return;
             }
-            if (delayLeft > 0)
-            {
-                delayLeft -= dt;
-                if (delayLeft > 0) return;
-                dt = -delayLeft;
-                delayLeft = 0;
-            }
             Goto(elapsed + dt);
         }
 
@@ -122,7 +73,7 @@ namespace DG.Tweening
             int newSteps = forward ? steps - completedLoops : 0;
             completedLoops = steps;
             int loop = duration > 0 ? Math.Max(0, (int)Math.Ceiling(e / duration) - 1) : 0;
-            if (loops > 0) loop = Math.Min(loop, loops - 1);
+            loop = Math.Min(loop, loops - 1);
             float pos = Math.Max(0, Math.Min(duration, e - loop * duration));
             if (loopType == LoopType.Yoyo && loop % 2 == 1) pos = duration - pos;
             Apply(loop, pos);
@@ -142,11 +93,9 @@ namespace DG.Tweening
 
         public void Pause() { playing = false; }
 
-        public void PlayForward() { backwards = false; Play(); }
-
         public void PlayBackwards() { backwards = true; Play(); }
 
-        public void Restart(bool includeDelay = true)
+        public void Restart()
         {
             if (killed) return;
             backwards = false;
@@ -154,24 +103,16 @@ namespace DG.Tweening
             elapsed = 0;
             completedLoops = 0;
             complete = false;
-            delayLeft = includeDelay ? delay : 0;
             playing = true;
             Restarted();
         }
 
-        public void Kill(bool complete = false)
+        public void Kill()
         {
             if (killed) return;
-            if (complete && !float.IsInfinity(Full)) Goto(Full);
             killed = true;
             playing = false;
         }
-
-        public bool IsActive() { return !killed; }
-
-        public bool IsPlaying() { return playing && !killed; }
-
-        public bool IsComplete() { return complete; }
     }
 
     public class Tweener : Tween
@@ -199,7 +140,7 @@ namespace DG.Tweening
         internal override void Startup()
         {
             from = getter();
-            to = relative ? from + endValue : endValue;
+            to = endValue;
             if (!shortRotation) return;
             Vector3 d = to - from;
             to = from + new Vector3(Shortest(d.x), Shortest(d.y), Shortest(d.z));
@@ -222,7 +163,7 @@ namespace DG.Tweening
                 setter(from + shake[i] * (1 - (p - i)) + shake[i + 1] * (p - i));
                 return;
             }
-            setter(from * (1 - t) + to * t + (loopType == LoopType.Incremental ? (to - from) * loop : Vector3.zero));
+            setter(from * (1 - t) + to * t);
         }
     }
 
@@ -243,15 +184,12 @@ namespace DG.Tweening
         public Sequence Insert(float atPosition, Tween t)
         {
             t.nested = true;
-            if (t.loops < 0) t.loops = 1;
             Add(atPosition, t, null);
             duration = Math.Max(duration, atPosition + t.Full);
             return this;
         }
 
         public Sequence AppendCallback(TweenCallback callback) { Add(duration, null, callback); return this; }
-
-        public Sequence AppendInterval(float interval) { duration += interval; return this; }
 
         void Add(float at, Tween t, TweenCallback callback)
         {
@@ -298,14 +236,10 @@ namespace DG.Tweening
 
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
         {
-            t.loops = loops == 0 ? 1 : loops;
+            t.loops = loops;
             t.loopType = loopType;
             return t;
         }
-
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = t.delayLeft = delay; return t; }
-
-        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { t.relative = isRelative; return t; }
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
 
@@ -314,12 +248,12 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
             return new Tweener(target, () => target.position, v => target.position = v, endValue, duration);
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             return new Tweener(target, () => target.localPosition, v => target.localPosition = v, endValue, duration);
         }
@@ -334,57 +268,33 @@ namespace DG.Tweening
             return DOScale(target, new Vector3(endValue, endValue, endValue), duration);
         }
 
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
-        {
-            Tweener t = new Tweener(target, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration);
-            t.shortRotation = mode == RotateMode.Fast;
-            return t;
-        }
-
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
         {
             Tweener t = new Tweener(target, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration);
-            t.shortRotation = mode == RotateMode.Fast;
+            t.shortRotation = true;
             return t;
         }
 
-        public static Tweener DOShakeScale(this Transform target, float duration, float strength = 1, int vibrato = 10, float randomness = 90, bool fadeOut = true)
+        public static Tweener DOShakeScale(this Transform target, float duration, float strength = 1, int vibrato = 10, float randomness = 90)
         {
-            return DOShakeScale(target, duration, new Vector3(strength, strength, strength), vibrato, randomness, fadeOut);
+            return DOShakeScale(target, duration, new Vector3(strength, strength, strength), vibrato);
         }
 
-        public static Tweener DOShakeScale(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90, bool fadeOut = true)
+        public static Tweener DOShakeScale(this Transform target, float duration, Vector3 strength, int vibrato = 10)
         {
             Tweener t = new Tweener(target, () => target.localScale, v => target.localScale = v, Vector3.zero, duration);
-            t.shake = Shake(duration, strength, vibrato, fadeOut);
-            return t.SetEase(Ease.Linear);
-        }
-
-        public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1, int vibrato = 10, float randomness = 90, bool snapping = false, bool fadeOut = true)
-        {
-            Tweener t = new Tweener(target, () => target.position, v => target.position = v, Vector3.zero, duration);
-            t.shake = Shake(duration, new Vector3(strength, strength, 0), vibrato, fadeOut);
+            t.shake = Shake(duration, strength, vibrato);
             return t.SetEase(Ease.Linear);
         }
 
         // Offsets from the start value: 0, then vibrato shakes per second of alternating sign, then 0 again.
-        static Vector3[] Shake(float duration, Vector3 strength, int vibrato, bool fadeOut)
+        static Vector3[] Shake(float duration, Vector3 strength, int vibrato)
         {
             int n = Math.Max(2, (int)(vibrato * duration));
             Vector3[] points = new Vector3[n + 1];
             for (int i = 1; i < n; i++)
-                points[i] = strength * ((i % 2 == 1 ? 1 : -1) * (fadeOut ? 1 - (float)i / n : 1));
+                points[i] = strength * ((i % 2 == 1 ? 1 : -1) * (1 - (float)i / n));
             return points;
-        }
-
-        public static Tweener DOFade(this Graphic target, float endValue, float duration)
-        {
-            return new Tweener(target, () => new Vector3(target.color.a, 0, 0), v =>
-            {
-                Color c = target.color;
-                c.a = v.x;
-                target.color = c;
-            }, new Vector3(endValue, 0, 0), duration);
         }
     }
 

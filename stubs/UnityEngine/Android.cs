@@ -25,11 +25,6 @@ namespace UnityEngine
             Debug.Log("[Java] " + className + "." + method + "(" + string.Join(", ", texts) + ")");
         }
 
-        public void Call(string methodName, params object[] args)
-        {
-            Print(methodName, args);
-        }
-
         public T Call<T>(string methodName, params object[] args)
         {
             Print(methodName, args);
@@ -39,12 +34,6 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args)
         {
             Print(methodName, args);
-        }
-
-        public T CallStatic<T>(string methodName, params object[] args)
-        {
-            Print(methodName, args);
-            return default(T);
         }
 
         public T Get<T>(string fieldName)

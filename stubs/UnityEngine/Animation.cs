@@ -5,26 +5,20 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Loop = 2 }
 
     public sealed class AnimationEvent
     {
         public float time;
         public string functionName;
-        public string stringParameter;
-        public int intParameter;
-        public float floatParameter;
-        public Object objectReferenceParameter;
     }
 
-    public class Motion : Object { }
-
-    public sealed class AnimationClip : Motion
+    public sealed class AnimationClip : Object
     {
         readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
         public float length { get; set; }
         public WrapMode wrapMode;
-        public bool isLooping { get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong; } }
+        public bool isLooping { get { return wrapMode == WrapMode.Loop; } }
         public AnimationEvent[] events { get { return eventList.ToArray(); } }
         public void AddEvent(AnimationEvent e) { eventList.Add(e); eventList.Sort((a, b) => a.time.CompareTo(b.time)); }
     }
@@ -68,27 +62,20 @@ namespace UnityEngine
         {
             bool found = false;
             foreach (Component c in go.components.ToArray())
-                if (c is MonoBehaviour && !c.destroyed)
-                    found |= ((MonoBehaviour)c).CallByName(e.functionName, t =>
-                        t == typeof(string) ? e.stringParameter : t == typeof(int) ? e.intParameter : t == typeof(float) ? e.floatParameter
-                        : t == typeof(AnimationEvent) ? e : typeof(Object).IsAssignableFrom(t) ? (object)e.objectReferenceParameter : MonoBehaviour.NoArg);
+                if (c is MonoBehaviour && !c.destroyed) found |= ((MonoBehaviour)c).CallByName(e.functionName, null);
             if (!found) Debug.LogError("'" + go.name + "' AnimationEvent '" + e.functionName + "' has no receiver!");
         }
     }
 
     public class RuntimeAnimatorController : Object
     {
-        internal readonly List<AnimationClip> clips = new List<AnimationClip>();
         internal readonly Dictionary<string, AnimationClip> triggers = new Dictionary<string, AnimationClip>();
         internal AnimationClip entry;
 
-        public AnimationClip[] animationClips { get { return clips.ToArray(); } }
-
-        /// <summary>Stub-only: the clip plays on SetTrigger of any of the triggers, or Play(clip.name); a clip added with
+        /// <summary>Stub-only: the clip plays on SetTrigger of any of the triggers; a clip added with
         /// no trigger is the entry state, played when the Animator is enabled.</summary>
         public void AddClip(AnimationClip clip, params string[] triggerNames)
         {
-            clips.Add(clip);
             foreach (string t in triggerNames) triggers[t] = clip;
             if (triggerNames.Length == 0 && entry == null) entry = clip;
         }
@@ -97,7 +84,6 @@ namespace UnityEngine
     public sealed class Animator : Behaviour, Engine.ITicker
     {
         [SerializeField] RuntimeAnimatorController controller;
-        public float speed = 1f;
         readonly ClipPlayer player = new ClipPlayer();
 
         public RuntimeAnimatorController runtimeAnimatorController { get { return controller; } set { controller = value; } }
@@ -110,17 +96,9 @@ namespace UnityEngine
             if (controller != null && controller.triggers.TryGetValue(name, out c)) player.Start(c);
             else Debug.LogWarning("Parameter '" + name + "' does not exist.");
         }
-        public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime)
-        {
-            AnimationClip c = controller == null ? null : controller.clips.Find(x => x.name == stateName);
-            if (c == null) { Debug.LogWarning("Animator.GotoState: State could not be found"); return; }
-            player.Start(c);
-            player.time = normalizedTime * c.length;
-        }
 
         internal override void EngineEnable() { if (controller != null && controller.entry != null) player.Start(controller.entry); }
-        void Engine.ITicker.Tick(float dt) { player.Advance(go, dt * speed); }
+        void Engine.ITicker.Tick(float dt) { player.Advance(go, dt); }
     }
 
     public sealed class Animation : Behaviour, Engine.ITicker
@@ -130,11 +108,6 @@ namespace UnityEngine
         [SerializeField] List<string> names = new List<string>();
         public bool playAutomatically = true;
         readonly ClipPlayer player = new ClipPlayer();
-        string playingName;
-
-        public AnimationClip clip { get { return defaultClip; } set { defaultClip = value; } }
-        public bool isPlaying { get { return player.clip != null; } }
-        public bool IsPlaying(string name) { return player.clip != null && playingName == name; }
 
         public void AddClip(AnimationClip c, string newName)
         {
@@ -142,21 +115,19 @@ namespace UnityEngine
             if (defaultClip == null) defaultClip = c;
         }
         AnimationClip Get(string name) { int i = names.IndexOf(name); return i < 0 ? null : clips[i]; }
-        public bool Play() { return defaultClip != null && Start(defaultClip, defaultClip.name); }
+        public bool Play() { return defaultClip != null && Start(defaultClip); }
         public bool Play(string name)
         {
             AnimationClip c = Get(name);
             if (c == null) { Debug.LogWarning("The AnimationClip '" + name + "' could not be played because it couldn't be found!"); return false; }
-            return Start(c, name);
+            return Start(c);
         }
-        bool Start(AnimationClip c, string name)
+        bool Start(AnimationClip c)
         {
             if (!isActiveAndEnabled) return false;
-            player.Start(c); playingName = name;
+            player.Start(c);
             return true;
         }
-        public void Stop() { player.clip = null; }
-        public void Stop(string name) { if (playingName == name) player.clip = null; }
 
         internal override void EngineEnable() { if (playAutomatically) Play(); }
         void Engine.ITicker.Tick(float dt) { player.Advance(go, dt); }

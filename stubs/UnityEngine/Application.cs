@@ -8,10 +8,8 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
         public static float time { get { return (float)Engine.clock; } }
         public static float realtimeSinceStartup { get { return (float)Engine.clock; } }
-        public static int frameCount { get { return Engine.frameCount; } }
     }
 
     public static class Screen
@@ -39,8 +37,7 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+        OSXPlayer = 1, WindowsPlayer = 2, Android = 11, LinuxPlayer = 13
     }
 
     public static class Application
@@ -62,7 +59,6 @@ namespace UnityEngine
             }
             set { persistent = value; }
         }
-        public static bool isPlaying { get { return true; } }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
@@ -79,17 +75,14 @@ namespace UnityEngine
         public static long GetTotalUnusedReservedMemory() { return GetTotalReservedMemory() - GetTotalAllocatedMemory(); }
     }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     /// <summary>Prints to Console.Out and raises Application.logMessageReceived.</summary>
     public static class Debug
     {
         public static void Log(object message) { Write(LogType.Log, message); }
-        public static void Log(object message, Object context) { Write(LogType.Log, message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogError(object message, Object context) { Write(LogType.Error, message); }
         public static void LogException(Exception e)
         {
             Console.Out.WriteLine("[Exception] " + e);

@@ -1,20 +1,13 @@
 // Stands in for the Unity engine: AudioClip (length from the WAV header) and AudioSource (plays for the clip's
 // length on the simulated clock; every played clip is printed through Debug.Log as "♪ name").
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+    public enum AudioRolloffMode { Logarithmic, Linear }
 
     public sealed class AudioClip : Object
     {
         public float length { get; internal set; }
-        public int frequency { get; private set; }
-        public int channels { get; private set; }
-        public int samples { get { return (int)(length * frequency); } }
-
-        /// <summary>A clip of the given length in seconds (stub-only, for clips made in code).</summary>
-        public static AudioClip Create(string name, float seconds) { return new AudioClip { name = name, length = seconds, frequency = 8000, channels = 1 }; }
 
         internal static AudioClip FromWav(string name, byte[] b)
         {
@@ -26,8 +19,6 @@ namespace UnityEngine
                 int size = System.BitConverter.ToInt32(b, pos + 4);
                 if (id == "fmt " && pos + 20 <= b.Length)
                 {
-                    c.channels = System.BitConverter.ToInt16(b, pos + 10);
-                    c.frequency = System.BitConverter.ToInt32(b, pos + 12);
                     byteRate = System.BitConverter.ToInt32(b, pos + 16);
                 }
                 else if (id == "data" && byteRate > 0)
@@ -56,11 +47,10 @@ namespace UnityEngine
 
         float playTime;
         bool playing, paused;
-        readonly List<float> oneShots = new List<float>();
 
         public AudioClip clip { get { return clipField; } set { clipField = value; } }
         public float time { get { return playTime; } set { playTime = value; } }
-        public bool isPlaying { get { return (playing || oneShots.Count > 0) && !paused; } }
+        public bool isPlaying { get { return playing && !paused; } }
 
         public void Play()
         {
@@ -70,16 +60,8 @@ namespace UnityEngine
             paused = false;
             Debug.Log("♪ " + clipField.name);
         }
-        public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
-        public void PlayOneShot(AudioClip c, float volumeScale)
-        {
-            if (!CanPlay() || c == null) return;
-            oneShots.Add(c.length);
-            Debug.Log("♪ " + c.name);
-        }
-        public void Stop() { playing = false; paused = false; playTime = 0; oneShots.Clear(); }
+        public void Stop() { playing = false; paused = false; playTime = 0; }
         public void Pause() { paused = true; }
-        public void UnPause() { paused = false; }
 
         bool CanPlay()
         {
@@ -94,11 +76,8 @@ namespace UnityEngine
         void Engine.ITicker.Tick(float dt)
         {
             if (paused) return;
-            float step = dt * pitch;
-            for (int i = oneShots.Count - 1; i >= 0; i--)
-                if ((oneShots[i] -= step) <= 0) oneShots.RemoveAt(i);
             if (!playing || clipField == null) return;
-            playTime += step;
+            playTime += dt * pitch;
             if (playTime < clipField.length) return;
             if (loop && clipField.length > 0) playTime %= clipField.length;
             else { playing = false; playTime = 0; }

@@ -28,7 +28,6 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator root;
-        internal string methodName;
         internal bool done;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         object wait;

@@ -12,14 +12,12 @@ namespace UnityEngine
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly List<Component> live = new List<Component>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
-        static readonly List<KeyValuePair<Object, double>> pendingDestroy = new List<KeyValuePair<Object, double>>();
+        static readonly List<Object> pendingDestroy = new List<Object>();
         internal static double clock;
         internal static int frameCount;
         internal static bool inEndOfFrame;
         internal static string guiPending;
 
-        internal sealed class InvokeEntry { public MonoBehaviour owner; public string method; public double at; }
         internal interface ITicker { void Tick(float dt); }
 
         /// <summary>Length of one simulated frame in seconds.</summary>
@@ -29,9 +27,8 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject root in roots.ToArray()) if (!root.dontDestroy) root.DestroyNow();
-            pendingDestroy.RemoveAll(p => !p.Key);
+            pendingDestroy.RemoveAll(o => !o);
             coroutines.RemoveAll(c => !c.owner);
-            invokes.RemoveAll(e => !e.owner);
             guiPending = null;
             PlayerPrefs.Drop();
         }
@@ -56,17 +53,8 @@ namespace UnityEngine
             }
             Broadcast("Update");
             RunCoroutines(false);
-            foreach (InvokeEntry e in invokes.ToArray())
-            {
-                if (!invokes.Contains(e) || clock < e.at - 1e-6) continue;
-                invokes.Remove(e);
-                if (!e.owner) continue;
-                if (!e.owner.CallByName(e.method, null))
-                    Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
-            }
             foreach (Component c in live.ToArray())
                 if (c is ITicker && ((Behaviour)c).enabledCalled && !c.destroyed) ((ITicker)c).Tick(FrameTime);
-            Broadcast("LateUpdate");
             foreach (Component c in live.ToArray())
                 if (c is GridLayoutGroup && ((Behaviour)c).enabledCalled) ((GridLayoutGroup)c).Layout();
             inEndOfFrame = true;
@@ -74,8 +62,7 @@ namespace UnityEngine
             inEndOfFrame = false;
             GUI.labels.Clear();
             Broadcast("OnGUI");
-            foreach (KeyValuePair<Object, double> p in pendingDestroy.ToArray())
-                if (clock >= p.Value - 1e-6) { pendingDestroy.Remove(p); Object.DestroyImmediate(p.Key); }
+            foreach (Object o in pendingDestroy.ToArray()) { pendingDestroy.Remove(o); Object.DestroyImmediate(o); }
         }
 
         static void Broadcast(string message)
@@ -105,7 +92,6 @@ namespace UnityEngine
                     if (!b.awoken && g.activeInHierarchy)
                     {
                         b.awoken = true;
-                        b.EngineAwake();
                         b.Message("Awake");
                     }
                     if (b.awoken) SetEnabledState(b, !b.destroyed && b.enabledField && g.activeInHierarchy);
@@ -122,15 +108,14 @@ namespace UnityEngine
             if (b is MonoBehaviour && !b.go.activeInHierarchy) ((MonoBehaviour)b).StopAllCoroutines();
         }
 
-        internal static void ScheduleDestroy(Object obj, double at)
+        internal static void ScheduleDestroy(Object obj)
         {
-            pendingDestroy.Add(new KeyValuePair<Object, double>(obj, at));
+            pendingDestroy.Add(obj);
         }
 
         internal static void Forget(Component c)
         {
             coroutines.RemoveAll(co => { if (co.owner != (object)c) return false; co.done = true; return true; });
-            invokes.RemoveAll(e => e.owner == (object)c);
         }
 
         // ---- finding and input ----
@@ -182,10 +167,8 @@ namespace UnityEngine
             GameObject go = Find(path);
             if (go == null || !go.activeInHierarchy) return false;
             Vector2 p = ScreenPoint(go);
-            PointerEventData e = new PointerEventData(EventSystem.current) { position = p, pressPosition = p, pressEventCamera = Camera.main, clickCount = 1 };
-            GameObject down = HandlerUp<IPointerDownHandler>(go);
-            e.pointerPress = down;
-            Execute<IPointerDownHandler>(down, h => h.OnPointerDown(e));
+            PointerEventData e = new PointerEventData { position = p, pressEventCamera = Camera.main };
+            Execute<IPointerDownHandler>(HandlerUp<IPointerDownHandler>(go), h => h.OnPointerDown(e));
             Execute<IPointerUpHandler>(HandlerUp<IPointerUpHandler>(go), h => h.OnPointerUp(e));
             Execute<IPointerClickHandler>(HandlerUp<IPointerClickHandler>(go), h => h.OnPointerClick(e));
             return true;
@@ -197,24 +180,16 @@ namespace UnityEngine
             GameObject go = Find(path);
             if (go == null || !go.activeInHierarchy) return false;
             Vector2 start = ScreenPoint(go), end = new Vector2(x, y);
-            PointerEventData e = new PointerEventData(EventSystem.current) { position = start, pressPosition = start, pressEventCamera = Camera.main };
-            GameObject down = HandlerUp<IPointerDownHandler>(go);
-            e.pointerPress = down;
-            Execute<IPointerDownHandler>(down, h => h.OnPointerDown(e));
+            PointerEventData e = new PointerEventData { position = start, pressEventCamera = Camera.main };
+            Execute<IPointerDownHandler>(HandlerUp<IPointerDownHandler>(go), h => h.OnPointerDown(e));
             GameObject drag = HandlerUp<IDragHandler>(go);
-            e.pointerDrag = drag;
-            e.dragging = true;
-            Execute<IInitializePotentialDragHandler>(HandlerUp<IInitializePotentialDragHandler>(go), h => h.OnInitializePotentialDrag(e));
             Execute<IBeginDragHandler>(HandlerUp<IBeginDragHandler>(go), h => h.OnBeginDrag(e));
             for (int i = 1; i <= 10; i++)
             {
-                Vector2 p = Vector2.Lerp(start, end, i / 10f);
-                e.delta = p - e.position;
-                e.position = p;
+                e.position = Vector2.Lerp(start, end, i / 10f);
                 if (drag != null) Execute<IDragHandler>(drag, h => h.OnDrag(e));
                 Frame();
             }
-            e.dragging = false;
             Execute<IEndDragHandler>(HandlerUp<IEndDragHandler>(go), h => h.OnEndDrag(e));
             Execute<IPointerUpHandler>(HandlerUp<IPointerUpHandler>(go), h => h.OnPointerUp(e));
             return true;

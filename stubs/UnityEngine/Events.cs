@@ -5,20 +5,16 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
-    public abstract class UnityEventBase
+    public class UnityEvent
     {
         internal readonly List<Delegate> listeners = new List<Delegate>();
 
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public int GetPersistentEventCount() { return listeners.Count; }
-
         /// <summary>A copy for Instantiate: listeners on components of the copied tree are bound to their copies.</summary>
-        internal UnityEventBase CloneFor(IDictionary<object, object> map)
+        internal UnityEvent CloneFor(IDictionary<object, object> map)
         {
-            UnityEventBase n = (UnityEventBase)Activator.CreateInstance(GetType(), true);
+            UnityEvent n = (UnityEvent)Activator.CreateInstance(GetType(), true);
             foreach (Delegate d in listeners)
             {
                 object target;
@@ -29,29 +25,15 @@ namespace UnityEngine.Events
             return n;
         }
 
-        protected void InvokeAll(object[] args)
+        public void AddListener(UnityAction call) { listeners.Add(call); }
+
+        public void Invoke()
         {
             foreach (Delegate d in listeners.ToArray())
             {
-                try { d.DynamicInvoke(args); }
+                try { d.DynamicInvoke(null); }
                 catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); }
             }
         }
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
-    {
-        public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void Invoke() { InvokeAll(null); }
-    }
-
-    [Serializable]
-    public abstract class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void Invoke(T0 arg0) { InvokeAll(new object[] { arg0 }); }
     }
 }

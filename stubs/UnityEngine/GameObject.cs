@@ -1,11 +1,9 @@
-// Stands in for the Unity engine: GameObject and Component (hierarchy membership, active flags, components, messages).
+// Stands in for the Unity engine: GameObject and Component (hierarchy membership, active flags, components).
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -13,12 +11,7 @@ namespace UnityEngine
         internal bool dontDestroy;
         readonly RectTransform rectTransform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true, null) { }
-        public GameObject(string name, params Type[] components) : this(name, true, null)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool active, Transform parent, bool inScene = true)
         {
@@ -52,15 +45,6 @@ namespace UnityEngine
             foreach (GameObject root in Engine.roots.ToArray())
             {
                 if (!root.activeInHierarchy) continue;
-                if (name.Contains("/"))
-                {
-                    string p = name.TrimStart('/');
-                    int i = p.IndexOf('/');
-                    if (root.name != (i < 0 ? p : p.Substring(0, i))) continue;
-                    Transform t = i < 0 ? root.transform : root.transform.Find(p.Substring(i + 1));
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                    continue;
-                }
                 foreach (GameObject go in root.Walk())
                     if (go.name == name && go.activeInHierarchy) return go;
             }
@@ -79,10 +63,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
-            if (typeof(Transform).IsAssignableFrom(type)) return rectTransform;
-            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
             Component c = AddComponentRaw(type);
             Engine.Refresh(this);
             return c;
@@ -124,20 +104,6 @@ namespace UnityEngine
             return r.ToArray();
         }
 
-        // ---- messages ----
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool found = false;
-            foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour && !c.destroyed) found |= ((MonoBehaviour)c).CallByName(methodName,
-                        t => value == null ? (t.IsValueType ? MonoBehaviour.NoArg : null) : t.IsInstanceOfType(value) ? value : MonoBehaviour.NoArg);
-            if (!found && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
         // ---- destruction ----
         internal void DestroyNow()
         {
@@ -166,23 +132,6 @@ namespace UnityEngine
         public override string name { get { return go != null ? go.name : ""; } set { go.name = value; } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { go.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-
-        /// <summary>Removes a component on its own: OnDisable, OnDestroy, gone.</summary>
-        internal void DestroyNow()
-        {
-            if (destroyed) return;
-            if (this is Transform) go.DestroyNow();
-            else Dispose();
-        }
 
         internal void Dispose()
         {

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: Behaviour and MonoBehaviour (messages called by name, coroutines, Invoke).
+// Stands in for the Unity engine: Behaviour and MonoBehaviour (messages called by name, coroutines).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,7 +24,6 @@ namespace UnityEngine
         public bool isActiveAndEnabled { get { return enabledCalled; } }
 
         /// <summary>Engine components' own reactions (UI, animation, audio); user scripts use Unity messages.</summary>
-        internal virtual void EngineAwake() { }
         internal virtual void EngineEnable() { }
         internal virtual void EngineDisable() { }
 
@@ -47,10 +46,9 @@ namespace UnityEngine
         internal bool HasMessage(string name) { return this is MonoBehaviour && Methods(GetType(), name).Length > 0; }
 
         /// <summary>Calls a Unity message (Awake, Update, ...) if the script has it; exceptions are logged as Unity does.</summary>
-        internal void Message(string name, object arg = null)
+        internal void Message(string name)
         {
-            if (this is MonoBehaviour)
-                ((MonoBehaviour)this).CallByName(name, arg == null ? null : (Func<Type, object>)(t => t.IsInstanceOfType(arg) ? arg : MonoBehaviour.NoArg));
+            if (this is MonoBehaviour) ((MonoBehaviour)this).CallByName(name, null);
         }
     }
 
@@ -95,39 +93,14 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            foreach (MethodInfo m in Methods(GetType(), methodName))
-                if (m.ReturnType == typeof(IEnumerator))
-                {
-                    Coroutine c = StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
-                    if (c != null) c.methodName = methodName;
-                    return c;
-                }
-            Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-            return null;
-        }
         /// <summary>Stops the coroutine running that very enumerator (a fresh enumerator matches nothing, as in Unity).</summary>
         public void StopCoroutine(IEnumerator routine)
         {
             foreach (Coroutine c in Engine.coroutines.ToArray()) if (c.owner == this && c.root == routine) c.Stop();
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Stop(); }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in Engine.coroutines.ToArray()) if (c.owner == this && c.methodName == methodName) c.Stop();
-        }
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Engine.coroutines.ToArray()) if (c.owner == this) c.Stop();
         }
-
-        // ---- Invoke ----
-        public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.InvokeEntry { owner = this, method = methodName, at = Engine.clock + time }); }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(e => e.owner == this); }
-        public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(e => e.owner == this && e.method == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

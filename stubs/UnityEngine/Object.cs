@@ -11,13 +11,6 @@ namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public Type m_Type0, m_Type1;
-        public RequireComponent(Type t) { m_Type0 = t; }
-        public RequireComponent(Type t0, Type t1) { m_Type0 = t0; m_Type1 = t1; }
-    }
 
     public class Object
     {
@@ -27,7 +20,6 @@ namespace UnityEngine
         string objName = "";
 
         public virtual string name { get { return objName; } set { objName = value; } }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         public override int GetHashCode() { return id; }
         public override bool Equals(object other) { return ReferenceEquals(this, other) || other == null && destroyed; }
@@ -42,24 +34,20 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
         // ---- destruction ----
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        /// <summary>Destroys obj at the end of the frame (after t seconds of simulated time if t &gt; 0).</summary>
-        public static void Destroy(Object obj, float t)
+        /// <summary>Destroys obj at the end of the frame.</summary>
+        public static void Destroy(Object obj)
         {
             if (IsNull(obj)) return;
-            Engine.ScheduleDestroy(obj, Engine.clock + Math.Max(0f, t));
+            Engine.ScheduleDestroy(obj);
         }
-        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        public static void DestroyImmediate(Object obj)
         {
             if (IsNull(obj)) return;
-            if (obj is GameObject) ((GameObject)obj).DestroyNow();
-            else if (obj is Component) ((Component)obj).DestroyNow();
-            else obj.destroyed = true;
+            ((GameObject)obj).DestroyNow();
         }
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target is Component ? ((Component)target).gameObject : target as GameObject;
+            GameObject go = target as GameObject;
             if (go) go.transform.root.gameObject.dontDestroy = true;
         }
 
@@ -77,7 +65,6 @@ namespace UnityEngine
                 foreach (GameObject go in root.Walk())
                 {
                     if (!go.activeInHierarchy) continue;
-                    if (type.IsAssignableFrom(typeof(GameObject))) r.Add(go);
                     foreach (Component c in go.components)
                         if (type.IsInstanceOfType(c)) r.Add(c);
                 }
@@ -85,28 +72,13 @@ namespace UnityEngine
         }
 
         // ---- instantiation ----
-        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false, false, default(Vector3), default(Quaternion)); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false, false, default(Vector3), default(Quaternion)); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Clone(original, parent, worldPositionStays, false, default(Vector3), default(Quaternion)); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, false, true, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, false, true, position, rotation); }
-        public static Object Instantiate(Object original) { return Clone(original, null, false, false, default(Vector3), default(Quaternion)); }
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, false, default(Vector3), default(Quaternion)); }
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Clone(original, parent, worldPositionStays, false, default(Vector3), default(Quaternion)); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, false, true, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, false, true, position, rotation); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false); }
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Clone(original, parent, worldPositionStays); }
 
-        static Object Clone(Object original, Transform parent, bool worldStays, bool setPose, Vector3 pos, Quaternion rot)
+        static Object Clone(Object original, Transform parent, bool worldStays)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original is Component ? ((Component)original).gameObject : original as GameObject;
-            if (src == null)
-            {
-                Object asset = (Object)original.MemberwiseClone();
-                asset.id = ++nextId;
-                asset.name = original.name + "(Clone)";
-                return asset;
-            }
+            GameObject src = (GameObject)original;
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject copy = CopyTree(src, null, map);
             foreach (KeyValuePair<object, object> kv in map)
@@ -119,14 +91,13 @@ namespace UnityEngine
             copy.name = src.name + "(Clone)";
             Transform t = copy.transform;
             if (parent != null) t.SetParent(parent, false);
-            if (setPose) { t.position = pos; t.rotation = rot; }
-            else if (parent != null && worldStays)
+            if (parent != null && worldStays)
             {
                 t.position = src.transform.position; t.rotation = src.transform.rotation;
                 t.SetLossyScale(src.transform.lossyScale);
             }
             copy.SetActive(src.activeSelf);
-            return original is GameObject ? copy : (Object)map[original];
+            return copy;
         }
 
         static GameObject CopyTree(GameObject src, Transform parent, Dictionary<object, object> map)
@@ -168,7 +139,7 @@ namespace UnityEngine
                 object m;
                 return map.TryGetValue(v, out m) ? m : v;
             }
-            if (v is UnityEventBase) return ((UnityEventBase)v).CloneFor(map);
+            if (v is UnityEvent) return ((UnityEvent)v).CloneFor(map);
             Type t = v.GetType();
             if (t.IsValueType || v is string) return v;
             if (v is Delegate) return Skip;

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: Resources.Load from the Resources folder, and the asset types it gives
-// (TextAsset, Sprite, Texture2D; AudioClip is in Audio.cs).
+// (TextAsset, Sprite; AudioClip is in Audio.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,13 +11,12 @@ namespace UnityEngine
     {
         static string root;
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        static readonly string[] extensions = { ".png", ".wav", ".json", ".xml", ".txt", ".bytes" };
+        static readonly string[] extensions = { ".png", ".wav", ".json", ".xml" };
 
         /// <summary>The folder loaded from (stub-only); defaults to Resources beside the program.</summary>
         public static string Root
         {
             get { return root ?? (root = Path.Combine(AppContext.BaseDirectory, "Resources")); }
-            set { root = value; cache.Clear(); }
         }
 
         public static Object Load(string path)
@@ -40,20 +39,12 @@ namespace UnityEngine
             return null;
         }
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            Object o = Load(path);
-            return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
-        }
     }
 
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { data = bytes; }
-        public byte[] bytes { get { return data; } }
         public string text
         {
             get
@@ -65,20 +56,8 @@ namespace UnityEngine
         public override string ToString() { return text; }
     }
 
-    public class Texture : Object
-    {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-    }
-
-    public sealed class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
-
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
 
         /// <summary>A sprite of the whole image, its size read from the PNG header.</summary>
@@ -90,7 +69,7 @@ namespace UnityEngine
                 w = (b[16] << 24) | (b[17] << 16) | (b[18] << 8) | b[19];
                 h = (b[20] << 24) | (b[21] << 16) | (b[22] << 8) | b[23];
             }
-            return new Sprite { name = name, texture = new Texture2D(w, h) { name = name }, rect = new Rect(0, 0, w, h) };
+            return new Sprite { name = name, rect = new Rect(0, 0, w, h) };
         }
     }
 }

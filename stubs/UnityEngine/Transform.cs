@@ -30,7 +30,6 @@ namespace UnityEngine
             get { return parentT == null ? lr : parentT.rotation * lr; }
             set { lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
         internal void SetLossyScale(Vector3 s)
         {
@@ -93,7 +92,6 @@ namespace UnityEngine
             s.Remove(this);
             s.Insert(Math.Max(0, Math.Min(index, s.Count)), this);
         }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         /// <summary>Child by name or "a/b/c" path, active or not.</summary>
@@ -118,24 +116,16 @@ namespace UnityEngine
     {
         Vector2 size = new Vector2(100, 100);
         Vector2 pivotV = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 
         internal RectTransform() { }
 
         public Vector2 sizeDelta { get { return size; } set { size = value; } }
         public Vector2 pivot { get { return pivotV; } set { pivotV = value; } }
-        /// <summary>Position of the pivot relative to the anchors (anchors are taken at the parent's pivot).</summary>
-        public Vector2 anchoredPosition
-        {
-            get { return new Vector2(localPosition.x, localPosition.y); }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
         public Rect rect { get { return new Rect(-pivotV.x * size.x, -pivotV.y * size.y, size.x, size.y); } }
 
         internal void CopyRect(RectTransform src)
         {
-            size = src.size; pivotV = src.pivotV; anchorMin = src.anchorMin; anchorMax = src.anchorMax;
+            size = src.size; pivotV = src.pivotV;
         }
     }
 

@@ -14,55 +14,43 @@ namespace UnityEngine.UI
         public virtual Color color { get { return colorField; } set { colorField = value; } }
         public bool raycastTarget { get { return raycastTargetField; } set { raycastTargetField = value; } }
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
-        public virtual void SetNativeSize() { }
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField] Sprite spriteField;
 
         public Sprite sprite { get { return spriteField; } set { spriteField = value; } }
         /// <summary>Sizes the rect to the sprite's pixel size.</summary>
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             if (spriteField != null) rectTransform.sizeDelta = new Vector2(spriteField.rect.width, spriteField.rect.height);
         }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] string textField = "";
-        public int fontSize = 14;
 
         public virtual string text { get { return textField; } set { textField = value ?? ""; } }
     }
 
-    public class Selectable : UIBehaviour
-    {
-        [SerializeField] bool interactableField = true;
-        public bool interactable { get { return interactableField; } set { interactableField = value; } }
-    }
-
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : UIBehaviour, IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
         [SerializeField] ButtonClickedEvent onClickField = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick { get { return onClickField; } set { onClickField = value; } }
+        public ButtonClickedEvent onClick { get { return onClickField; } }
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive() && interactable) onClickField.Invoke();
+            if (IsActive()) onClickField.Invoke();
         }
     }
 
-    public abstract class LayoutGroup : UIBehaviour { }
-
     /// <summary>Lays out its active children in rows, left to right from the top-left of its rect, each cellSize big,
     /// as many per row as fit its width; every frame while enabled.</summary>
-    public class GridLayoutGroup : LayoutGroup
+    public class GridLayoutGroup : UIBehaviour
     {
         [SerializeField] Vector2 cellSizeField = new Vector2(100, 100);
         [SerializeField] Vector2 spacingField = Vector2.zero;
@@ -94,18 +82,15 @@ namespace UnityEngine.UI
     {
         public RectTransform content;
         public RectTransform viewport;
-        public bool horizontal = true;
-        public bool vertical = true;
     }
 }
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera }
 
     public sealed class Canvas : Behaviour
     {
         public RenderMode renderMode;
-        public int sortingOrder;
     }
 }
