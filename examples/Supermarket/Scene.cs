@@ -102,6 +102,15 @@ public static partial class Scene
         return anim;
     }
 
+    /// <summary>A GridLayoutGroup on the object with that cell size and spacing.</summary>
+    public static GridLayoutGroup Grid(GameObject on, float cellW, float cellH, float spaceX = 0, float spaceY = 0)
+    {
+        GridLayoutGroup g = on.AddComponent<GridLayoutGroup>();
+        g.cellSize = new Vector2(cellW, cellH);
+        g.spacing = new Vector2(spaceX, spaceY);
+        return g;
+    }
+
     /// <summary>A DOTweenAnimation as the inspector sets one up: not auto-played nor killed, restarted by the code.</summary>
     public static DOTweenAnimation Tween(GameObject on, DOTweenAnimationType type = DOTweenAnimationType.ShakeScale, float duration = 1f)
     {
@@ -126,9 +135,7 @@ public static partial class Scene
         rect.viewport = viewport.GetComponent<RectTransform>();
         rect.content = content.GetComponent<RectTransform>();
         rect.content.pivot = new Vector2(0.5f, 1);
-        GridLayoutGroup group = content.AddComponent<GridLayoutGroup>();
-        group.cellSize = new Vector2(80, 80);
-        group.spacing = new Vector2(0, 10);
+        GridLayoutGroup group = Grid(content, 80, 80, 0, 10);
         ScrollView view = content.AddComponent<ScrollView>();
         view.rect = rect;
         view.group = group;
@@ -226,8 +233,7 @@ public static partial class Scene
         ap.answerImg = Img("AnswerImg", ans.transform, 0, 0, null, 80, 80);
         auth.answerObj = ans.gameObject;
         GameObject answers = Node("Answers", auth.transform, 0, 0, 900, 300);
-        GridLayoutGroup g = answers.AddComponent<GridLayoutGroup>();
-        g.cellSize = new Vector2(140, 140);
+        Grid(answers, 140, 140);
         auth.answerObjParent = answers.transform;
         Txt("Question", auth.transform, "请家长选择正确答案", 0, 250);
         Btn("CloseBtn", auth.transform, auth.OnClose, 580, 300);
@@ -344,9 +350,7 @@ public static partial class Scene
         game.taskShowParent = show.transform;
         GameObject grid = Node("Content", show.transform, 0, 0, 640, 300);
         grid.SetActive(false);
-        GridLayoutGroup gl = grid.AddComponent<GridLayoutGroup>();
-        gl.cellSize = new Vector2(120, 120);
-        gl.spacing = new Vector2(20, 20);
+        Grid(grid, 120, 120, 20, 20);
         game.taskShowContent = grid.transform;
         game.item1 = Img("TaskShowItem", Prefabs, 0, 0, null, 120, 120).gameObject;
 
@@ -379,9 +383,7 @@ public static partial class Scene
 
         // One row of goods, the first 4 units right of the scanner.
         GameObject goods = Node("Goods", t, 1000, -100, 2000, 150);
-        GridLayoutGroup gg = goods.AddComponent<GridLayoutGroup>();
-        gg.cellSize = new Vector2(130, 130);
-        gg.spacing = new Vector2(20, 0);
+        Grid(goods, 130, 130, 20, 0);
         c.checkContentParent = goods.transform;
         GameObject itemRoot = Node("CheckItem", Prefabs, 0, 0, 130, 130);
         Button good = Btn("Good", itemRoot.transform);
@@ -420,9 +422,7 @@ public static partial class Scene
         for (int i = 0; i < 4; i++)
         {
             GameObject slot = Node("Slot" + i, slots.transform, -300 + i * 200, 0, 180, 120);
-            GridLayoutGroup sg = slot.AddComponent<GridLayoutGroup>();
-            sg.cellSize = new Vector2(90, 50);
-            sg.spacing = new Vector2(-60, 0);
+            Grid(slot, 90, 50, -60, 0);
             c.moneyTransLst.Add(slot.transform);
         }
 

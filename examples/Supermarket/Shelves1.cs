@@ -190,9 +190,7 @@ public static partial class Scene
             c.taskObj = c.scrollView.imgObj;
             // Four rows of three goods, laid out top down.
             GameObject goods = Node("Goods", t, -60, 0, 750, 600);
-            GridLayoutGroup g = goods.AddComponent<GridLayoutGroup>();
-            g.cellSize = new Vector2(750, 130);
-            g.spacing = new Vector2(0, 20);
+            Grid(goods, 750, 130, 0, 20);
             c.goodsParent = goods.transform;
             GameObject row = Node("Row", Prefabs, 0, 0, 750, 130);
             for (int i = 0; i < 3; i++)

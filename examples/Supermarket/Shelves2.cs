@@ -56,9 +56,7 @@ public static partial class Scene
 
         // The fish task list: a column of FishScrollItems the catch flies to.
         GameObject list = Img("FishTask", t, 560, 0, null, 120, 460).gameObject;
-        GridLayoutGroup g = list.AddComponent<GridLayoutGroup>();
-        g.cellSize = new Vector2(100, 90);
-        g.spacing = new Vector2(0, 10);
+        Grid(list, 100, 90, 0, 10);
         fish.fishTaskParent = list.transform;
         GameObject item = Node("FishScrollItem", Prefabs, 0, 0, 100, 90);
         FishScrollItem fsi = item.AddComponent<FishScrollItem>();
@@ -110,9 +108,7 @@ public static partial class Scene
 
         // The ingredients: a grid of cells, each with the tappable, draggable CookItem as child 0.
         GameObject grid = Node("Materials", t, -80, -270, 840, 130);
-        GridLayoutGroup g = grid.AddComponent<GridLayoutGroup>();
-        g.cellSize = new Vector2(130, 130);
-        g.spacing = new Vector2(12, 0);
+        Grid(grid, 130, 130, 12, 0);
         cook.cookMaterialParent = grid.transform;
         GameObject cell = Node("CookItem", Prefabs, 0, 0, 130, 130);
         Button b = Btn("Item", cell.transform);
@@ -126,9 +122,7 @@ public static partial class Scene
 
         // The burger's task list: one CookScrollShowItem an ingredient.
         GameObject list = Img("CookTask", t, 560, 0, null, 120, 460).gameObject;
-        GridLayoutGroup lg = list.AddComponent<GridLayoutGroup>();
-        lg.cellSize = new Vector2(100, 90);
-        lg.spacing = new Vector2(0, 10);
+        Grid(list, 100, 90, 0, 10);
         cook.cookTaskMaterialParent = list.transform;
         GameObject task = Node("CookScrollItem", Prefabs, 0, 0, 100, 90);
         CookScrollShowItem cs = task.AddComponent<CookScrollShowItem>();
