@@ -111,6 +111,35 @@ public static partial class Scene
         return g;
     }
 
+    static GameObject Hidden(GameObject go)
+    {
+        go.SetActive(false);
+        return go;
+    }
+
+    /// <summary>The full-screen input blocker the shelves show while something flies (hidden).</summary>
+    static GameObject Mask(Transform panel)
+    {
+        Image m = Img("Mask", panel, 0, 0, null, 1280, 720);
+        m.color = new Color(0, 0, 0, 0);
+        return Hidden(m.gameObject);
+    }
+
+    /// <summary>A not-on-list sign (hidden) with the DOTweenAnimation the scripts restart.</summary>
+    static Image Sign(string name, Transform parent, float x, float y)
+    {
+        Image s = Img(name, parent, x, y, null, 50, 50);
+        Tween(s.gameObject);
+        Hidden(s.gameObject);
+        return s;
+    }
+
+    /// <summary>The parent the praise tip is put under.</summary>
+    static Transform Tips(Transform panel)
+    {
+        return Node("Tips", panel, 0, 150).transform;
+    }
+
     /// <summary>A DOTweenAnimation as the inspector sets one up: not auto-played nor killed, restarted by the code.</summary>
     public static DOTweenAnimation Tween(GameObject on, DOTweenAnimationType type = DOTweenAnimationType.ShakeScale, float duration = 1f)
     {
@@ -354,7 +383,7 @@ public static partial class Scene
         game.taskShowContent = grid.transform;
         game.item1 = Img("TaskShowItem", Prefabs, 0, 0, null, 120, 120).gameObject;
 
-        game.tipsParentTrans = Node("Tips", t, 0, 150).transform;
+        game.tipsParentTrans = Tips(t);
         game.tipsObj = TipPrefab;
 
         Image tut = Img("Tutorial", t, 0, 0, null, 1280, 720);
@@ -428,7 +457,7 @@ public static partial class Scene
 
         c.getPayBtn = Btn("GetChangeBtn", t, c.OnGetPayChange, -300, 0).gameObject;
         c.getPayBtn.SetActive(false);
-        c.tipsParentTrans = Node("Tips", t, 0, 150).transform;
+        c.tipsParentTrans = Tips(t);
         c.tipsObj = TipPrefab;
         Btn("CloseBtn", t, c.Close, -590, 310);
     }

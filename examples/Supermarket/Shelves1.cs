@@ -31,29 +31,6 @@ public static partial class Scene
             return c;
         }
 
-        static GameObject Hidden(GameObject go)
-        {
-            go.SetActive(false);
-            return go;
-        }
-
-        /// <summary>The full-screen input blocker the shelves show while something flies.</summary>
-        static GameObject Mask(Transform panel)
-        {
-            Image m = Img("Mask", panel, 0, 0, null, 1280, 720);
-            m.color = new Color(0, 0, 0, 0);
-            return Hidden(m.gameObject);
-        }
-
-        /// <summary>A not-on-list sign with the DOTweenAnimation the scripts restart.</summary>
-        static Image Sign(Transform parent, float x, float y)
-        {
-            Image s = Img("NotTaskSign", parent, x, y, null, 50, 50);
-            Tween(s.gameObject);
-            Hidden(s.gameObject);
-            return s;
-        }
-
         static GameObject Finger(string name, Transform parent, float x, float y)
         {
             GameObject f = Img(name, parent, x, y, null, 60, 80).gameObject;
@@ -61,11 +38,6 @@ public static partial class Scene
             clip.wrapMode = WrapMode.Loop;
             Anim(f, ("ToturialFingerAnim", clip));
             return f;
-        }
-
-        static Transform Tips(Transform panel)
-        {
-            return Node("Tips", panel, 0, 150).transform;
         }
 
         public static void Fruit()
@@ -197,7 +169,7 @@ public static partial class Scene
             {
                 CommodityItem item = Goods<CommodityItem>("Goods" + i, row.transform, -250 + i * 250, 0, 110, 110, null, x => x.OnBtnClick);
                 item.selfImg = item.GetComponent<Image>();
-                item.notTaskItemSignImg = Sign(item.transform, 40, 40);
+                item.notTaskItemSignImg = Sign("NotTaskSign", item.transform, 40, 40);
             }
             c.showContainerObj = row;
             c.notTaskTargetTrans = Node("NotTaskTarget", t, 350, -280).transform;
@@ -230,7 +202,7 @@ public static partial class Scene
             {
                 CakeMateriaItem m = Goods<CakeMateriaItem>("Material" + i, mats, -225 + i * 150, 0, 120, 120, null, x => x.OnBtnClick);
                 m.selfImg = m.GetComponent<Image>();
-                m.notTaskItemSignImg = Sign(m.transform, 40, 40);
+                m.notTaskItemSignImg = Sign("NotTaskSign", m.transform, 40, 40);
                 k.cakeMaterialImgs[i] = m.selfImg;
                 k.cakeItemScriptLst.Add(m);
                 k.cakeMaterialNameLst1.Add("cake1_" + (i + 1));
@@ -280,7 +252,7 @@ public static partial class Scene
             d.doorImg = door;
             d.doorAnimator = Anim(door.gameObject, ("OpenDrinkDoor", Clip("OpenDrinkDoor", 0.3f)), ("CloseDrinkDoor", Clip("CloseDrinkDoor", 0.3f)));
             d.drinkImg = Img("DrinkImg", t, -150, -260, null, 100, 100);
-            d.notTaskItemSignImg = Sign(d.drinkImg.transform, 0, 0).gameObject;
+            d.notTaskItemSignImg = Sign("NotTaskSign", d.drinkImg.transform, 0, 0).gameObject;
             d.notTaskTargetTrans = Node("NotTaskTarget", t, 350, -250).transform;
             d.mask = Mask(t);
             d.tipsObj = TipPrefab;

@@ -16,13 +16,10 @@ public static partial class Scene
     /// <summary>What every shelf panel holds: the mask (hidden), the praise tip parent and prefab, the close button.</summary>
     static GameObject ShelfCommon(Transform t, UnityEngine.Events.UnityAction onClose, out Transform tips, out GameObject tipsObj)
     {
-        Image mask = Img("Mask", t, 0, 0, null, 1280, 720);
-        mask.color = new Color(0, 0, 0, 0.01f);
-        mask.gameObject.SetActive(false);
-        tips = Node("Tips", t, 0, 150).transform;
+        tips = Tips(t);
         tipsObj = TipPrefab;
         Btn("CloseBtn", t, onClose, -590, 310);
-        return mask.gameObject;
+        return Mask(t);
     }
 
     static partial void BuildShelves2()
@@ -94,9 +91,7 @@ public static partial class Scene
         for (int i = 0; i < 3; i++)
         {
             slots[i] = Img(slotNames[i], burger.transform, 0, 60 - i * 60, null, 220, 60);
-            Image sign = Img("Sign", slots[i].transform, 130, 0, null, 50, 50);
-            Tween(sign.gameObject);
-            sign.gameObject.SetActive(false);
+            Sign("Sign", slots[i].transform, 130, 0);
             slots[i].gameObject.SetActive(false);
         }
         cook.VegeTable1Img = slots[0];
@@ -187,10 +182,7 @@ public static partial class Scene
             c.forwardImg = Img("Front", b.transform, 0, -20, sprite, 160, 200);
             Image garment = Img("Clothes", b.transform, 0, 0, sprite, 160, 200);
             c.clothesObj = garment.gameObject;
-            Image sign = Img("NotTask", garment.transform, 60, 60, null, 50, 50);
-            Tween(sign.gameObject);
-            sign.gameObject.SetActive(false);
-            c.notTaskObj = sign.gameObject;
+            c.notTaskObj = Sign("NotTask", garment.transform, 60, 60).gameObject;
             garment.gameObject.SetActive(false);
             b.onClick.AddListener(c.OnBtnClick);
         }
