@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// A test on the scene the start builds: a fresh scene and saved data, the log and sounds collected, and
-/// taps by path (a segment "name[i]" picks the i-th of same-named siblings, as the start's commands do).
+/// taps by path (a segment "name[i]" picks the i-th of same-named siblings).
 /// </summary>
 public abstract class SceneTest : System.IDisposable
 {
@@ -34,8 +34,8 @@ public abstract class SceneTest : System.IDisposable
 
     protected static GameObject Go(string path)
     {
-        GameObject go = null;
-        Assert.True(Program.Input(path, p => (go = Engine.Find(p)) != null), path);
+        GameObject go = Engine.Find(path);
+        Assert.True(go != null, path);
         return go;
     }
 
@@ -52,7 +52,7 @@ public abstract class SceneTest : System.IDisposable
 
     protected static void Tap(string path, float wait = 0.1f)
     {
-        Assert.True(Program.Input(path, Engine.Tap), path);
+        Assert.True(Engine.Tap(path), path);
         Engine.Step(wait);
     }
 

@@ -12,7 +12,7 @@ public class Shelves1Tests : SceneTest
     static void DragTo(string path, string target, float wait)
     {
         Vector3 p = Camera.main.WorldToScreenPoint(Go(target).transform.position);
-        Assert.True(Program.Input(path, x => Engine.Drag(x, p.x, p.y)), path);
+        Assert.True(Engine.Drag(path, p.x, p.y), path);
         Engine.Step(wait);
     }
 

@@ -12,7 +12,7 @@ public class Shelves2Tests : SceneTest
 {
     static void Drag(string path, float x, float y)
     {
-        Assert.True(Program.Input(path, p => Engine.Drag(p, x, y)), path);
+        Assert.True(Engine.Drag(path, x, y), path);
     }
 
     static string Cook(CookInfo c)

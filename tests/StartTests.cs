@@ -184,7 +184,7 @@ public class StartTests : SceneTest
         }
         Assert.Equal(counter.moneyCount, bills.Count);
         Vector3 to = Camera.main.WorldToScreenPoint(counter.setMoneyTrans.position);
-        Assert.True(Program.Input(bills[0], p => Engine.Drag(p, to.x, to.y)));
+        Assert.True(Engine.Drag(bills[0], to.x, to.y));
         foreach (string bill in bills.Skip(1))
         {
             Tap(bill);

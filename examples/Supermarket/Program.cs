@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class Program
@@ -37,7 +36,7 @@ public static class Program
             switch (w[0])
             {
                 case "tap":
-                    if (!Input(arg, Engine.Tap))
+                    if (!Engine.Tap(arg))
                     {
                         Console.WriteLine("not found or inactive: " + arg);
                     }
@@ -48,7 +47,7 @@ public static class Program
                     string[] d = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     GameObject to = d.Length == 2 ? Engine.Find(d[1]) : null;
                     Vector3 p = to != null ? Camera.main.WorldToScreenPoint(to.transform.position) : d.Length == 3 ? new Vector3(Num(d[1]), Num(d[2])) : Vector3.zero;
-                    if ((to == null && d.Length != 3) || !Input(d[0], x => Engine.Drag(x, p.x, p.y)))
+                    if ((to == null && d.Length != 3) || !Engine.Drag(d[0], p.x, p.y))
                     {
                         Console.WriteLine("not found or inactive: " + arg);
                     }
@@ -83,40 +82,6 @@ public static class Program
             }
         }
         Engine.Quit();
-    }
-
-    /// <summary>Runs a tap/drag on a path whose segments may pick the n-th of same-named siblings, "Goods/CheckItem(Clone)[2]/Good"
-    /// (the object is renamed to the segment for the call).</summary>
-    public static bool Input(string path, Func<string, bool> act)
-    {
-        List<KeyValuePair<GameObject, string>> undo = new List<KeyValuePair<GameObject, string>>();
-        string[] parts = path.Split('/');
-        for (int k = 1; k < parts.Length; k++)
-        {
-            Match m = Regex.Match(parts[k], @"^(.*)\[(\d+)\]$");
-            GameObject parent = Engine.Find(string.Join("/", parts, 0, k));
-            if (!m.Success || parent == null)
-            {
-                continue;
-            }
-            int n = int.Parse(m.Groups[2].Value);
-            for (int c = 0; c < parent.transform.childCount; c++)
-            {
-                GameObject go = parent.transform.GetChild(c).gameObject;
-                if (go.name == m.Groups[1].Value && n-- == 0)
-                {
-                    undo.Add(new KeyValuePair<GameObject, string>(go, go.name));
-                    go.name = parts[k];
-                    break;
-                }
-            }
-        }
-        bool ok = act(path);
-        foreach (KeyValuePair<GameObject, string> u in undo)
-        {
-            u.Key.name = u.Value;
-        }
-        return ok;
     }
 
     static float Num(string s)

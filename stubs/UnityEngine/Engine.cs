@@ -119,20 +119,25 @@ namespace UnityEngine
         }
 
         // ---- finding and input ----
-        /// <summary>GameObject by hierarchy path from a root ("Canvas/GameUI/CloseBtn"), active or not; null if none.</summary>
+        /// <summary>GameObject by hierarchy path from a root ("Canvas/GameUI/CloseBtn"), active or not; null if none.
+        /// A segment "name[i]" picks the i-th of same-named siblings ("Goods/CheckItem(Clone)[2]/Good").</summary>
         public static GameObject Find(string path)
         {
             if (string.IsNullOrEmpty(path)) return null;
-            int i = path.IndexOf('/');
-            string first = i < 0 ? path : path.Substring(0, i);
-            foreach (GameObject root in roots)
+            GameObject go = null;
+            foreach (string part in path.Split('/'))
             {
-                if (root.name != first) continue;
-                if (i < 0) return root;
-                Transform t = root.transform.Find(path.Substring(i + 1));
-                if (t != null) return t.gameObject;
+                // "name[i]" picks the i-th of the siblings with that name.
+                string name = part;
+                int n = 0, b = part.LastIndexOf('[');
+                if (b > 0 && part.EndsWith("]") && int.TryParse(part.Substring(b + 1, part.Length - b - 2), out n)) name = part.Substring(0, b);
+                GameObject next = null;
+                foreach (GameObject c in go == null ? roots : go.transform.children.ConvertAll(t => t.gameObject))
+                    if (c.name == name && n-- == 0) { next = c; break; }
+                if (next == null) return null;
+                go = next;
             }
-            return null;
+            return go;
         }
 
         static Vector2 ScreenPoint(GameObject go)
