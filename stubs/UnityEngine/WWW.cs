@@ -126,10 +126,5 @@ namespace UnityEngine
         {
             AddField(fieldName, i.ToString());
         }
-
-        public byte[] data
-        {
-            get { return new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result; }
-        }
     }
 }
