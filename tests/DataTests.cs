@@ -314,11 +314,15 @@ public class DataTests
     {
         SoundManager sm = Sound();
         SoundChannel button = sm.Play("Menu", "按钮");
+        Engine.Step(0.2f);
         sm.PauseAll();
+        float pausedAt = Source("UI", "Button").time;
         Assert.Null(sm.Play("Menu", "好棒"));
         Engine.Step(1f);
         Assert.False(button.Available);
         sm.ResumeAll();
+        Assert.True(pausedAt > 0);
+        Assert.Equal(pausedAt, Source("UI", "Button").time);
         Assert.NotNull(sm.Play("Menu", "好棒"));
 
         sm.SetVolume("UI", 0.5f);

@@ -75,16 +75,27 @@ public class Shelves1Tests : SceneTest
         Assert.Equal(1, Sounds("Great"));
         Assert.Equal("你好棒啊！去其他货架看看吧！", Praise("SelectFruitUI"));
         Assert.Equal(4, Go(apples.TrimEnd('/')).transform.childCount);
+        // One more apple once the task is done is refused and ticks nothing.
+        Tap(apples + "Fruit2", 1);
+        Assert.Equal(1, Sounds("ErrorTask"));
+        Assert.Equal(new[] { 1, 1 }, list.Cast<Transform>().Select(t => t.childCount));
 
         Transform other = Go(Fruit + "Shelf/Slot1").transform.GetChild(0);
         string sprite = other.GetChild(0).GetComponent<Image>().sprite.name;
         Tap(Fruit + "Shelf/Slot1/" + other.name + "/Fruit0", 0.8f);
-        Assert.Equal(1, Sounds("ErrorTask"));
+        Assert.Equal(2, Sounds("ErrorTask"));
         Assert.Equal(sprite, Sprite(Fruit + "NotTaskItem"));
         Engine.Step(1);
         Assert.False(Shown(Fruit + "NotTaskItem"));
         Assert.Equal(other.childCount, other.Cast<Transform>().Count(t => t.GetComponent<Image>().sprite.name == sprite));
         CloseAndSeeTicked("SelectFruitUI", 100);
+
+        // Opened again, a done apple is refused and the list keeps one tick an image.
+        Tap("Canvas/GameUI/Shop/Content/Fruit", 1);
+        Tap(apples + "Fruit0", 1);
+        Assert.Equal(3, Sounds("ErrorTask"));
+        Assert.Equal(new[] { 1, 1 }, Go(Fruit + "Task0/TaskGroup2(Clone)").transform.Cast<Transform>().Select(t => t.childCount));
+        Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
     }
 
     [Fact]
@@ -234,9 +245,10 @@ public class Shelves1Tests : SceneTest
         Assert.Equal("你好棒啊！去其他货架看看吧！", Praise("CakeUI"));
         Engine.Step(0.5f);
         Assert.Equal(Vector3.zero, Go(Cake + "Cake").transform.localScale);
-        // The fifth step's slide-out asks for a sixth material list: it throws and leaves the mask up.
+        // After the last step no materials come back: the panel stays out with the mask up, and nothing throws.
         Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
-        Assert.False(Shown(Cake + "Mask"));
+        Assert.Equal(Go(Cake + "MaterialsOut").transform.position, Go(Cake + "Materials").transform.position);
+        Assert.True(Shown(Cake + "Mask"));
         CloseAndSeeTicked("CakeUI", 180);
     }
 

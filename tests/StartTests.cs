@@ -108,7 +108,8 @@ public class StartTests : SceneTest
         Assert.True(Shown("Canvas/MainsUI"));
         Assert.False(Shown("Canvas/GameUI"));
         Assert.False(TaskManager.Instance.IsFinish(100));
-        Tap("Canvas/MainsUI/StartBtn");
+        OpenShop();
+        Assert.Equal(2, log.Count(l => l == "♪ GameBGM"));
         Assert.True(Shown("Canvas/GameUI/Menu"));
         Assert.False(Shown("Canvas/GameUI/TaskShow"));
         Assert.Equal(10, Engine.Find("Canvas/GameUI/TaskScroll/Viewport/Content").transform.childCount);
@@ -123,7 +124,7 @@ public class StartTests : SceneTest
         {
             TaskManager.Instance.FinishSubTask(task.id);
         }
-        UIManager.instance.HidePanel("GameUI");
+        UIManager.instance.HidePanel("GameUI", false);
         Random.InitState(seed);
         LoadingUI.Show("GameUI");
         Engine.Step(2.5f);
@@ -216,12 +217,24 @@ public class StartTests : SceneTest
         Assert.Equal(6, Engine.Find("Canvas/GameUI/TaskShow/Content").transform.childCount);
     }
 
+    string[] Answers()
+    {
+        return Go("Canvas/AuthenticationUI/Answers").GetComponentsInChildren<AnswerPrefab>().Select(a => a.answerImg.sprite.name).ToArray();
+    }
+
     [Fact]
-    public void GatePanelOpensAndCloses()
+    public void GatePanelShowsSixTableAnswersRefreshesAndCloses()
     {
         Tap("Canvas/MainsUI/GateBtn");
         Assert.True(Shown("Canvas/AuthenticationUI"));
-        Assert.Equal(6, Engine.Find("Canvas/AuthenticationUI/Answers").transform.childCount);
+        List<AnswerItem> table = null;
+        FileUtil.loadConfig("answer", ref table);
+        string[] first = Answers();
+        Assert.Equal(6, first.Intersect(table.Select(a => a.spriteName)).Count());
+        Tap("Canvas/AuthenticationUI/RefreshBtn");
+        string[] second = Answers();
+        Assert.Equal(6, second.Intersect(table.Select(a => a.spriteName)).Count());
+        Assert.NotEqual(first, second);
         Tap("Canvas/AuthenticationUI/CloseBtn");
         Assert.False(Shown("Canvas/AuthenticationUI"));
         Assert.True(Shown("Canvas/MainsUI"));
@@ -242,10 +255,15 @@ public class StartTests : SceneTest
     {
         Engine.Pause();
         Engine.Resume();
+        // The sample as --umeng-demo adds it.
+        new GameObject("UmengDemo").AddComponent<Example>();
         Engine.Gui("StartLevel");
         Engine.Gui("FinishLevel");
         Engine.Quit();
-        Assert.Equal(new[] { "start appKey=app key channel=App Store", "log on", "start appKey=supermarket-app-key channel=Supermarket",
-            "pause", "resume", "start level your level name", "finish level your level name", "kill process" }, Analytics.Reports.Distinct().ToArray());
+        Assert.Equal(new[] { "start appKey=supermarket-app-key channel=Supermarket", "pause", "resume",
+            "start appKey=app key channel=App Store", "log on", "start level your level name", "finish level your level name", "kill process" },
+            Analytics.Reports.Distinct().ToArray());
+        // UMengSDK starts the SDK once; earlier tests' kept SDK objects report the pause and the rest again.
+        Assert.Single(Analytics.Reports, r => r == "start appKey=supermarket-app-key channel=Supermarket");
     }
 }

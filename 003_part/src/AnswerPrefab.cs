@@ -11,5 +11,6 @@ public class AnswerPrefab : MonoBehaviour {
     public int answerId;
 
     public void Init(int answerId) {
+        this.answerId = answerId;
     }
 }

@@ -38,6 +38,7 @@ public class AuthenticationUI : MonoBehaviour
     void Init()
     {
         CreatPrefab();
+        OnRefesh();
     }
 
     /// <summary>
@@ -68,5 +69,10 @@ public class AuthenticationUI : MonoBehaviour
 
     public void OnRefesh()
     {
+        answerItemLst = ProtectManager.Instance.GetShowAnswerLst();
+        foreach (AnswerPrefab answer in answerScriptLst)
+        {
+            ImageUtil.SetSprite(answer.answerImg, answerItemLst[answer.answerId].spriteName);
+        }
     }
 }

@@ -124,15 +124,13 @@ public class CakeUI : MonoBehaviour
         cakeMaterialDic.Add(182, new string[] { "cake1_3", "cake2_3", "cake3_1" });
         cakeMaterialDic.Add(183, new string[] { "cake1_2", "cake2_2", "cake3_2" });
 
-        // All six name lists are registered: makeStep 1 to 5 index the steps, and the sixth is shown
-        // once the fifth step's refresh slides the panel back; each list needs at least
-        // cakeMaterialImgs.Length entries.
+        // Only five of the six name lists are registered, so makeStep 1 to 5 index them; each list
+        // needs at least cakeMaterialImgs.Length entries.
         materialLst.Add(cakeMaterialNameLst1);
         materialLst.Add(cakeMaterialNameLst2);
         materialLst.Add(cakeMaterialNameLst3);
         materialLst.Add(cakeMaterialNameLst4);
         materialLst.Add(cakeMaterialNameLst5);
-        materialLst.Add(cakeMaterialNameLst6);
     }
 
     public void ShowMask()
@@ -160,6 +158,10 @@ public class CakeUI : MonoBehaviour
     /// </summary>
     private void RefeshMaterial()
     {
+        // After the last step no materials come back: the panel stays out and the mask stays up.
+        if (makeStep > materialLst.Count)
+            return;
+
         for (int i = 0; i < cakeMaterialImgs.Length; i++)
         {
             ImageUtil.SetSprite(cakeMaterialImgs[i], materialLst[makeStep - 1][i]);

@@ -139,15 +139,20 @@ public class FruitItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     void OnAninCompleted()
     {
         // Destroy is deferred to the end of the frame, so the lines below still run for non-task
-        // fruit.
-        if (!TaskManager.Instance.IsTaskItem(id) || TaskManager.Instance.IsFinish(id))
+        // fruit. Whether the fruit is refused is taken before the basket can finish its task.
+        bool isRefused = !TaskManager.Instance.IsTaskItem(id) || TaskManager.Instance.IsFinish(id);
+        if (isRefused)
         {
             Destroy(gameObject);
         }
 
         BasketControl.Instance.SetBasketItem(id, groupCount);
         SelectFruitUI.Instance.CreatNewItem(parent, localPos, depth, scale,id);
-        SelectFruitUI.Instance.SetShowImgState(id);
+        // A refused fruit ticks nothing.
+        if (!isRefused)
+        {
+            SelectFruitUI.Instance.SetShowImgState(id);
+        }
         Destroy(gameObject);
     }
 

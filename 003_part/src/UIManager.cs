@@ -39,9 +39,9 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// isDestroy true destroys the panel, so its next showing starts afresh; false only hides it.
+    /// isDestroy true (the default) destroys the panel, so its next showing starts afresh; false only hides it.
     /// </summary>
-    public void HidePanel(string panelName, bool isDestroy = false)
+    public void HidePanel(string panelName, bool isDestroy = true)
     {
         GameObject panel = GetPanel(panelName);
         if (panel == null)

@@ -118,7 +118,8 @@ static class Program
             Environment.SetEnvironmentVariable("WWW_PROXY", server.Url);
             Console.WriteLine("stats stand-in at " + server.Url + " (WWW_PROXY)");
             StepLoggerManager steps = StepLoggerManager.Instance;
-            Engine.Frame();
+            // ReadConfig reads the APK over a few frames: a short simulated wait.
+            Engine.Step(0.1f);
             Console.WriteLine("appId read from the APK: " + steps.appId);
             foreach (JsonData step in run["steps"])
             {

@@ -17,6 +17,11 @@ public static class Program
             PlayerPrefs.DeleteAll();
         }
         Scene.Build();
+        if (args.Contains("--umeng-demo"))
+        {
+            // Umeng's stock sample, on an object of its own: it starts the SDK with its placeholder key.
+            new GameObject("UmengDemo").AddComponent<Example>();
+        }
         if (args.Contains("--fps"))
         {
             UnityEngine.Object.FindObjectOfType<FpsDisplayState>().ShowFPS = true;

@@ -231,7 +231,6 @@ public static partial class Scene
         game.AddComponent<MusicManager>();
         game.AddComponent<CheckManager>();
         game.AddComponent<FpsDisplayState>();
-        game.AddComponent<Example>();
         GameObject snd = Node("SoundName", r);
         snd.AddComponent<SoundName>().AS = snd.AddComponent<AudioSource>();
         ui = Node("UIManager", r).AddComponent<UIManager>();
@@ -259,6 +258,7 @@ public static partial class Scene
         Image ans = Img("Answer", Prefabs);
         AnswerPrefab ap = ans.gameObject.AddComponent<AnswerPrefab>();
         ap.selectBkg = Img("SelectBkg", ans.transform);
+        Hidden(ap.selectBkg.gameObject);
         ap.answerImg = Img("AnswerImg", ans.transform, 0, 0, null, 80, 80);
         auth.answerObj = ans.gameObject;
         GameObject answers = Node("Answers", auth.transform, 0, 0, 900, 300);
@@ -266,6 +266,7 @@ public static partial class Scene
         auth.answerObjParent = answers.transform;
         Txt("Question", auth.transform, "请家长选择正确答案", 0, 250);
         Btn("CloseBtn", auth.transform, auth.OnClose, 580, 300);
+        Btn("RefreshBtn", auth.transform, auth.OnRefesh, 460, 300);
 
         AboutUI about = Panel<AboutUI>(UIPanelName.AboutUI);
         Txt("Text", about.transform, "关于我们");

@@ -210,7 +210,6 @@ public static partial class Scene
                 k.cakeMaterialNameLst3.Add("cake3_" + (i + 1));
                 k.cakeMaterialNameLst4.Add("cake4_" + (i + 1));
                 k.cakeMaterialNameLst5.Add("cake5_" + (i + 1));
-                k.cakeMaterialNameLst6.Add("cake6_" + (i + 1));
             }
 
             // The cake: three layers on the stand, then the box and its ribbon.

@@ -55,7 +55,8 @@ namespace UnityEngine
         public void Play()
         {
             if (!CanPlay() || clipField == null) return;
-            if (playing) playTime = 0;
+            // Play on a paused source resumes it where it was.
+            if (playing && !paused) playTime = 0;
             playing = true;
             paused = false;
             Debug.Log("♪ " + clipField.name);
