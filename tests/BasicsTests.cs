@@ -1,10 +1,11 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
 /// Small pieces of the first commit run on their own: the price words, the fruit group scales,
-/// the praise tip's lifetime and dragging an item.
+/// the praise tip's lifetime, dragging an item and what takes a tap.
 /// </summary>
 public class BasicsTests
 {
@@ -53,6 +54,7 @@ public class BasicsTests
         GameObject item = new GameObject("Item");
         item.transform.SetParent(board.transform);
         item.transform.position = new Vector3(-3, 2, 0);
+        item.AddComponent<Image>();
         item.AddComponent<DragObj>();
 
         Assert.True(Engine.Drag("Board/Item", 890, 210));
@@ -60,5 +62,26 @@ public class BasicsTests
         Vector3 pos = item.transform.position;
         Assert.Equal(2.5f, pos.x, 3);
         Assert.Equal(-1.5f, pos.y, 3);
+    }
+
+    [Fact]
+    public void MaskStopsATapUntilItsRaycastTargetIsTurnedOff()
+    {
+        GameObject board = new GameObject("Board");
+        int clicks = 0;
+        GameObject below = new GameObject("Below");
+        below.transform.SetParent(board.transform);
+        below.AddComponent<Image>();
+        below.AddComponent<Button>().onClick.AddListener(() => clicks++);
+        GameObject mask = new GameObject("Mask");
+        mask.transform.SetParent(board.transform);
+        Image m = mask.AddComponent<Image>();
+
+        Assert.False(Engine.Tap("Board/Below"));
+        Assert.Equal(mask, Engine.Hit("Board/Below"));
+        Assert.Equal(0, clicks);
+        m.raycastTarget = false;
+        Assert.True(Engine.Tap("Board/Below"));
+        Assert.Equal(1, clicks);
     }
 }

@@ -24,6 +24,7 @@ public class Shelves2Tests : SceneTest
     static void Open(string category, int day = 1)
     {
         PlayerUtils.Save("GameDate", day);
+        PlayerUtils.Save("IsToturial", 1);
         Scene.Build();
         Engine.Step(0.5f);
         Tap("Canvas/MainsUI/StartBtn", 5f);
@@ -262,6 +263,10 @@ public class Shelves2Tests : SceneTest
         Engine.Step(0.5f);
         Tap("Canvas/MainsUI/StartBtn", 5f);
 
+        // Day 1's tutorial overlay lets only its finger through, which leads to the commodity shelf.
+        Tap("Canvas/GameUI/Tutorial/Finger", 2f);
+        Tap("Canvas/CommodityUI/Tutorial", 3f);
+        Close("CommodityUI");
         Next("SelectFruitUI");
         string apples = "Canvas/SelectFruitUI/Shelf/Slot0/" + Go("Canvas/SelectFruitUI/Shelf/Slot0").transform.GetChild(0).name;
         Tap(apples + "/Fruit0", 2f);
@@ -275,9 +280,6 @@ public class Shelves2Tests : SceneTest
         }
         Engine.Step(1f);
         Close("SnackUI");
-        Next("CommodityUI");
-        Tap("Canvas/CommodityUI/Tutorial", 3f);
-        Close("CommodityUI");
         Next("CakeUI");
         for (int i = 0; i < 5; i++)
         {

@@ -23,9 +23,11 @@ public class StartTests : SceneTest
         get { return Engine.Find("Canvas/GameUI/Shop/Content").transform; }
     }
 
-    /// <summary>Start from the menu, then the day's list flies into the task list.</summary>
-    void OpenShop()
+    /// <summary>Start from the menu, then the day's list flies into the task list (the day-1 tutorial only when asked
+    /// for: its overlay blocks the shop).</summary>
+    void OpenShop(bool tutorial = false)
     {
+        PlayerUtils.Save("IsToturial", tutorial ? 0 : 1);
         Tap("Canvas/MainsUI/StartBtn", 5);
     }
 
@@ -89,7 +91,7 @@ public class StartTests : SceneTest
     [Fact]
     public void FirstDayTutorialFingerTakesTheAisleToTheCommodityShelf()
     {
-        OpenShop();
+        OpenShop(true);
         Assert.True(Shown("Canvas/GameUI/Tutorial/Finger"));
         Tap("Canvas/GameUI/Tutorial/Finger", 1.5f);
         Assert.Contains("♪ Cup", log);
@@ -176,8 +178,9 @@ public class StartTests : SceneTest
         List<string> bills = new List<string>();
         for (int s = 0; s < 4; s++)
         {
+            // The top bill of each stack first, as a player takes them.
             string slot = "Canvas/CounterUI/Money/Slot" + s;
-            for (int b = 0; b < Engine.Find(slot).transform.childCount; b++)
+            for (int b = Engine.Find(slot).transform.childCount - 1; b >= 0; b--)
             {
                 bills.Add(slot + "/Money(Clone)[" + b + "]");
             }

@@ -38,7 +38,7 @@ public static class Program
                 case "tap":
                     if (!Engine.Tap(arg))
                     {
-                        Console.WriteLine("not found or inactive: " + arg);
+                        Console.WriteLine(Missed(arg));
                     }
                     Wait(0);
                     break;
@@ -47,9 +47,13 @@ public static class Program
                     string[] d = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     GameObject to = d.Length == 2 ? Engine.Find(d[1]) : null;
                     Vector3 p = to != null ? Camera.main.WorldToScreenPoint(to.transform.position) : d.Length == 3 ? new Vector3(Num(d[1]), Num(d[2])) : Vector3.zero;
-                    if ((to == null && d.Length != 3) || !Engine.Drag(d[0], p.x, p.y))
+                    if (to == null && d.Length != 3)
                     {
                         Console.WriteLine("not found or inactive: " + arg);
+                    }
+                    else if (!Engine.Drag(d[0], p.x, p.y))
+                    {
+                        Console.WriteLine(Missed(d[0]));
                     }
                     Wait(0);
                     break;
@@ -87,6 +91,33 @@ public static class Program
     static float Num(string s)
     {
         return float.Parse(s, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>Why a tap or drag on the object did nothing: it is not there, nothing drawn takes the pointer at its
+    /// point, or what takes it (Engine.Hit) is another object.</summary>
+    static string Missed(string path)
+    {
+        GameObject go = Engine.Find(path), hit = Engine.Hit(path);
+        if (go == null || !go.activeInHierarchy)
+        {
+            return "not found or inactive: " + path;
+        }
+        return hit == null ? "nothing drawn there: " + path : "blocked by " + PathOf(hit.transform);
+    }
+
+    /// <summary>The object's path as the commands take it: "name[i]" for the i-th (from 0) of same-named siblings.</summary>
+    static string PathOf(Transform t)
+    {
+        if (t.parent == null)
+        {
+            return t.name;
+        }
+        int same = 0;
+        for (int i = 0; i < t.GetSiblingIndex(); i++)
+        {
+            same += t.parent.GetChild(i).name == t.name ? 1 : 0;
+        }
+        return PathOf(t.parent) + "/" + t.name + (same > 0 ? "[" + same + "]" : "");
     }
 
     /// <summary>Runs frames for the given simulated time (at least one), reporting panels as they come and go.</summary>

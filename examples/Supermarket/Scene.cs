@@ -178,8 +178,11 @@ public static partial class Scene
 
     static void BuildPrefabs()
     {
-        TipPrefab = Img("Tip", Prefabs, 0, 0, null, 400, 82).gameObject;
-        Txt("Text", TipPrefab.transform, "");
+        // The praise tip only shows: taps on the goods it passes over go through.
+        Image tip = Img("Tip", Prefabs, 0, 0, null, 400, 82);
+        tip.raycastTarget = false;
+        Txt("Text", tip.transform, "").raycastTarget = false;
+        TipPrefab = tip.gameObject;
         TipPrefab.AddComponent<TipsControl>();
 
         Button item = Btn("ScrollShowItem", Prefabs);
@@ -279,9 +282,10 @@ public static partial class Scene
         Anim(loading.gameObject, (null, Clip("Loading", 1f, (1f, "ShowPanel"))));
     }
 
+    // The aisle's shelves; at its start the fruit shelf stands left of the right arrow and the task list, not under them.
     static readonly (string name, ItemType type, float x)[] Shelves =
     {
-        ("Fruit", ItemType.FRUIT, 520), ("Snack", ItemType.SNACK, 720), ("Commodity", ItemType.COMMODITY, 920),
+        ("Fruit", ItemType.FRUIT, 320), ("Snack", ItemType.SNACK, 720), ("Commodity", ItemType.COMMODITY, 920),
         ("Cake", ItemType.CAKE, 1120), ("Drink", ItemType.DRINK, 1320), ("Cook", ItemType.COOK, 1520),
         ("Fish", ItemType.FISH, 1720), ("Toy", ItemType.TOY, 1920), ("Clothes", ItemType.CLOTHES, 2120),
         ("Dresser", ItemType.DRESSER, 2330),
@@ -350,7 +354,7 @@ public static partial class Scene
         game.ToyTrans = shelf[7];
         game.ClothesTrans = shelf[8];
         game.DresserTrans = shelf[9];
-        menu.FruitPos = new Vector3(-520, 0, 0);
+        menu.FruitPos = new Vector3(-320, 0, 0);
         menu.SnackPos = new Vector3(-720, 0, 0);
         menu.CommodityPos = new Vector3(-920, 0, 0);
         menu.CakePos = new Vector3(-1120, 0, 0);
@@ -386,7 +390,8 @@ public static partial class Scene
         game.tipsParentTrans = Tips(t);
         game.tipsObj = TipPrefab;
 
-        Image tut = Img("Tutorial", t, 0, 0, null, 1280, 720);
+        // The overlay is wider than the screen, as overlays are made: it also covers the aisle's shelves off screen.
+        Image tut = Img("Tutorial", t, 0, 0, null, 4800, 720);
         tut.color = new Color(0, 0, 0, 0.5f);
         tut.gameObject.SetActive(false);
         game.TutorialPanel = tut;

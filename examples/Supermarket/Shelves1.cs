@@ -34,6 +34,7 @@ public static partial class Scene
         static GameObject Finger(string name, Transform parent, float x, float y)
         {
             GameObject f = Img(name, parent, x, y, null, 60, 80).gameObject;
+            f.GetComponent<Image>().raycastTarget = false;
             AnimationClip clip = Clip("ToturialFingerAnim", 1f);
             clip.wrapMode = WrapMode.Loop;
             Anim(f, ("ToturialFingerAnim", clip));
@@ -148,6 +149,8 @@ public static partial class Scene
             // First use: finger 1 on the first snack, finger 2 on the container.
             GameObject tut = Img("Tutorial", t, 0, 0, null, 1280, 720).gameObject;
             tut.GetComponent<Image>().color = new Color(0, 0, 0, 0.3f);
+            // It only dims: the taps it points at go through to the snack and the container.
+            tut.GetComponent<Image>().raycastTarget = false;
             s.TutorialPanel = Hidden(tut);
             s.TutorialFinger1 = Finger("Finger1", tut.transform, -450, 220);
             s.TutorialFinger2 = Finger("Finger2", tut.transform, -200, -220);

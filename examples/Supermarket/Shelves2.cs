@@ -13,13 +13,15 @@ public static partial class Scene
         return shelfItems.Find(i => i.itemId == id).spriteName;
     }
 
-    /// <summary>What every shelf panel holds: the mask (hidden), the praise tip parent and prefab, the close button.</summary>
+    /// <summary>What every shelf panel holds: the mask (hidden), the praise tip parent and prefab, the close button
+    /// drawn above the mask.</summary>
     static GameObject ShelfCommon(Transform t, UnityEngine.Events.UnityAction onClose, out Transform tips, out GameObject tipsObj)
     {
+        GameObject mask = Mask(t);
         tips = Tips(t);
         tipsObj = TipPrefab;
         Btn("CloseBtn", t, onClose, -590, 310);
-        return Mask(t);
+        return mask;
     }
 
     static partial void BuildShelves2()

@@ -166,37 +166,62 @@ namespace UnityEngine
                 }
         }
 
-        /// <summary>A tap on the object: pointer down, pointer up, click (Button.onClick). False if not found or inactive.</summary>
+        /// <summary>What takes the pointer at the object's screen point, as Unity's raycaster picks it: the topmost live
+        /// Graphic with raycastTarget on whose rect holds the point (later siblings over earlier ones, children over their
+        /// parent). Null if the object is not found or inactive, or nothing is hit.</summary>
+        public static GameObject Hit(string path)
+        {
+            GameObject go = Find(path), hit = null;
+            if (go == null || !go.activeInHierarchy) return null;
+            Vector3 w = Camera.main.ScreenToWorldPoint(ScreenPoint(go));
+            foreach (GameObject r in roots)
+                foreach (GameObject g in r.Walk())
+                    if (g.activeInHierarchy && Holds(g, w)) hit = g;
+            return hit;
+        }
+
+        static bool Holds(GameObject g, Vector3 world)
+        {
+            Graphic gr = g.GetComponent<Graphic>();
+            Vector3 s = g.transform.lossyScale;
+            if (gr == null || !Live(gr) || !gr.raycastTarget || s.x == 0 || s.y == 0) return false;
+            Rect r = gr.rectTransform.rect;
+            Vector3 l = g.transform.InverseTransformPoint(world);
+            return l.x >= r.x && l.x <= r.x + r.width && l.y >= r.y && l.y <= r.y + r.height;
+        }
+
+        /// <summary>A tap on the object: pointer down, pointer up, click (Button.onClick), sent to what Hit finds and up
+        /// to the handlers. False if not found or inactive, or if what takes the pointer is not the object or inside it.</summary>
         public static bool Tap(string path)
         {
-            GameObject go = Find(path);
-            if (go == null || !go.activeInHierarchy) return false;
+            GameObject go = Find(path), hit = Hit(path);
+            if (hit == null || !hit.transform.IsChildOf(go.transform)) return false;
             Vector2 p = ScreenPoint(go);
             PointerEventData e = new PointerEventData { position = p, pressEventCamera = Camera.main };
-            Execute<IPointerDownHandler>(HandlerUp<IPointerDownHandler>(go), h => h.OnPointerDown(e));
-            Execute<IPointerUpHandler>(HandlerUp<IPointerUpHandler>(go), h => h.OnPointerUp(e));
-            Execute<IPointerClickHandler>(HandlerUp<IPointerClickHandler>(go), h => h.OnPointerClick(e));
+            Execute<IPointerDownHandler>(HandlerUp<IPointerDownHandler>(hit), h => h.OnPointerDown(e));
+            Execute<IPointerUpHandler>(HandlerUp<IPointerUpHandler>(hit), h => h.OnPointerUp(e));
+            Execute<IPointerClickHandler>(HandlerUp<IPointerClickHandler>(hit), h => h.OnPointerClick(e));
             return true;
         }
 
-        /// <summary>Drags the object to screen point (x, y) over 10 frames. False if not found or inactive.</summary>
+        /// <summary>Drags the object to screen point (x, y) over 10 frames, as Tap sends to what Hit finds. False as Tap.</summary>
         public static bool Drag(string path, float x, float y)
         {
-            GameObject go = Find(path);
-            if (go == null || !go.activeInHierarchy) return false;
+            GameObject go = Find(path), hit = Hit(path);
+            if (hit == null || !hit.transform.IsChildOf(go.transform)) return false;
             Vector2 start = ScreenPoint(go), end = new Vector2(x, y);
             PointerEventData e = new PointerEventData { position = start, pressEventCamera = Camera.main };
-            Execute<IPointerDownHandler>(HandlerUp<IPointerDownHandler>(go), h => h.OnPointerDown(e));
-            GameObject drag = HandlerUp<IDragHandler>(go);
-            Execute<IBeginDragHandler>(HandlerUp<IBeginDragHandler>(go), h => h.OnBeginDrag(e));
+            Execute<IPointerDownHandler>(HandlerUp<IPointerDownHandler>(hit), h => h.OnPointerDown(e));
+            GameObject drag = HandlerUp<IDragHandler>(hit);
+            Execute<IBeginDragHandler>(HandlerUp<IBeginDragHandler>(hit), h => h.OnBeginDrag(e));
             for (int i = 1; i <= 10; i++)
             {
                 e.position = Vector2.Lerp(start, end, i / 10f);
                 if (drag != null) Execute<IDragHandler>(drag, h => h.OnDrag(e));
                 Frame();
             }
-            Execute<IEndDragHandler>(HandlerUp<IEndDragHandler>(go), h => h.OnEndDrag(e));
-            Execute<IPointerUpHandler>(HandlerUp<IPointerUpHandler>(go), h => h.OnPointerUp(e));
+            Execute<IEndDragHandler>(HandlerUp<IEndDragHandler>(hit), h => h.OnEndDrag(e));
+            Execute<IPointerUpHandler>(HandlerUp<IPointerUpHandler>(hit), h => h.OnPointerUp(e));
             return true;
         }
 
