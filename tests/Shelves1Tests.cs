@@ -76,7 +76,7 @@ public class Shelves1Tests : SceneTest
         Assert.Equal("你好棒啊！去其他货架看看吧！", Praise("SelectFruitUI"));
         Assert.Equal(4, Go(apples.TrimEnd('/')).transform.childCount);
         // One more apple once the task is done is refused and ticks nothing.
-        Tap(apples + "Fruit2", 1);
+        Tap(apples + "Fruit2", 2);
         Assert.Equal(1, Sounds("ErrorTask"));
         Assert.Equal(new[] { 1, 1 }, list.Cast<Transform>().Select(t => t.childCount));
 
