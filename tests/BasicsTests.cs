@@ -83,5 +83,10 @@ public class BasicsTests
         m.raycastTarget = false;
         Assert.True(Engine.Tap("Board/Below"));
         Assert.Equal(1, clicks);
+        // Off the 1280x720 screen nothing takes the pointer.
+        below.transform.position = new Vector3(7, 0, 0);
+        Assert.Null(Engine.Hit("Board/Below"));
+        Assert.False(Engine.Tap("Board/Below"));
+        Assert.Equal(1, clicks);
     }
 }

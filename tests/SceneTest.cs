@@ -56,6 +56,17 @@ public abstract class SceneTest : System.IDisposable
         Engine.Step(wait);
     }
 
+    /// <summary>Taps the shelf's button, first scrolling the aisle with its left arrow until the button takes the tap.</summary>
+    protected static void OpenShelf(string category, float wait)
+    {
+        for (int i = 0; !Engine.Tap("Canvas/GameUI/Shop/Content/" + category); i++)
+        {
+            Assert.True(i < 6, category);
+            Tap("Canvas/GameUI/Menu/LeftBtn", 1.1f);
+        }
+        Engine.Step(wait);
+    }
+
     protected static string Praise(string panel)
     {
         Text t = Go("Canvas/" + panel + "/Tips").GetComponentInChildren<Text>();

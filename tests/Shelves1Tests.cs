@@ -34,7 +34,7 @@ public class Shelves1Tests : SceneTest
     static void Open(string category, int day = 1, bool tutorial = false)
     {
         Shop(day, tutorial);
-        Tap("Canvas/GameUI/Shop/Content/" + category, 1);
+        OpenShelf(category, 1);
         Assert.False(Shown("Canvas/GameUI"));
     }
 

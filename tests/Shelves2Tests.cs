@@ -28,7 +28,7 @@ public class Shelves2Tests : SceneTest
         Scene.Build();
         Engine.Step(0.5f);
         Tap("Canvas/MainsUI/StartBtn", 5f);
-        Tap("Canvas/GameUI/Shop/Content/" + category, 1f);
+        OpenShelf(category, 1f);
     }
 
     /// <summary>Closes the shelf and checks the shop is back.</summary>

@@ -391,8 +391,7 @@ public static partial class Scene
         game.tipsParentTrans = Tips(t);
         game.tipsObj = TipPrefab;
 
-        // The overlay is wider than the screen, as overlays are made: it also covers the aisle's shelves off screen.
-        Image tut = Img("Tutorial", t, 0, 0, null, 4800, 720);
+        Image tut = Img("Tutorial", t, 0, 0, null, 1280, 720);
         tut.color = new Color(0, 0, 0, 0.5f);
         tut.gameObject.SetActive(false);
         game.TutorialPanel = tut;
@@ -416,9 +415,9 @@ public static partial class Scene
         c.sweepEncoderImg = Img("Scanner", t, -350, -100, "scanner1", 120, 160);
         c.scanTrans = c.sweepEncoderImg.transform;
 
-        // One row of goods, the first 4 units right of the scanner.
-        GameObject goods = Node("Goods", t, 1000, -100, 2000, 150);
-        Grid(goods, 130, 130, 20, 0);
+        // One row of goods on screen, the first 1.5 units right of the scanner.
+        GameObject goods = Node("Goods", t, 210, -100, 900, 150);
+        Grid(goods, 80, 80, 10, 0);
         c.checkContentParent = goods.transform;
         GameObject itemRoot = Node("CheckItem", Prefabs, 0, 0, 130, 130);
         Button good = Btn("Good", itemRoot.transform);

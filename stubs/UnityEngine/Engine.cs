@@ -168,12 +168,14 @@ namespace UnityEngine
 
         /// <summary>What takes the pointer at the object's screen point, as Unity's raycaster picks it: the topmost live
         /// Graphic with raycastTarget on whose rect holds the point (later siblings over earlier ones, children over their
-        /// parent). Null if the object is not found or inactive, or nothing is hit.</summary>
+        /// parent). Null if the object is not found or inactive, its point is off the screen, or nothing is hit.</summary>
         public static GameObject Hit(string path)
         {
             GameObject go = Find(path), hit = null;
             if (go == null || !go.activeInHierarchy) return null;
-            Vector3 w = Camera.main.ScreenToWorldPoint(ScreenPoint(go));
+            Vector2 p = ScreenPoint(go);
+            if (p.x < 0 || p.x > Screen.width || p.y < 0 || p.y > Screen.height) return null;
+            Vector3 w = Camera.main.ScreenToWorldPoint(p);
             foreach (GameObject r in roots)
                 foreach (GameObject g in r.Walk())
                     if (g.activeInHierarchy && Holds(g, w)) hit = g;

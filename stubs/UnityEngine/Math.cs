@@ -129,7 +129,7 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random(12345);
         public static void InitState(int seed) { rng = new System.Random(seed); }
-        /// <summary>Integer range, max exclusive (returns min when max &lt;= min).</summary>
-        public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
+        /// <summary>Integer range, max exclusive (from max excluded to min when max &lt; min; min when they are equal).</summary>
+        public static int Range(int min, int max) { return max == min ? min : max < min ? rng.Next(max + 1, min + 1) : rng.Next(min, max); }
     }
 }
