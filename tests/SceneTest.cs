@@ -56,15 +56,28 @@ public abstract class SceneTest : System.IDisposable
         Engine.Step(wait);
     }
 
-    /// <summary>Taps the shelf's button, first scrolling the aisle with its left arrow until the button takes the tap.</summary>
-    protected static void OpenShelf(string category, float wait)
+    /// <summary>The shop of that day with its list flown in (the day-1 tutorial only when asked for).</summary>
+    protected static void Shop(int day, bool tutorial = false)
     {
+        PlayerUtils.Save("GameDate", day);
+        PlayerUtils.Save("IsToturial", tutorial ? 0 : 1);
+        Scene.Build();
+        Engine.Step(0.5f);
+        Tap("Canvas/MainsUI/StartBtn", 5);
+    }
+
+    /// <summary>The shop of that day, then the shelf opened by its category button, the aisle first scrolled with its
+    /// left arrow until the button takes the tap.</summary>
+    protected static void Open(string category, int day = 1, bool tutorial = false)
+    {
+        Shop(day, tutorial);
         for (int i = 0; !Engine.Tap("Canvas/GameUI/Shop/Content/" + category); i++)
         {
             Assert.True(i < 6, category);
             Tap("Canvas/GameUI/Menu/LeftBtn", 1.1f);
         }
-        Engine.Step(wait);
+        Engine.Step(1);
+        Assert.False(Shown("Canvas/GameUI"));
     }
 
     protected static string Praise(string panel)

@@ -21,23 +21,6 @@ public class Shelves1Tests : SceneTest
         return TaskManager.Instance.IsFinish(id);
     }
 
-    /// <summary>The shop of that day with its list flown in (the day-1 tutorial only when asked for).</summary>
-    static void Shop(int day, bool tutorial = false)
-    {
-        PlayerUtils.Save("GameDate", day);
-        PlayerUtils.Save("IsToturial", tutorial ? 0 : 1);
-        Scene.Build();
-        Engine.Step(0.5f);
-        Tap("Canvas/MainsUI/StartBtn", 5);
-    }
-
-    static void Open(string category, int day = 1, bool tutorial = false)
-    {
-        Shop(day, tutorial);
-        OpenShelf(category, 1);
-        Assert.False(Shown("Canvas/GameUI"));
-    }
-
     int Sounds(string clip)
     {
         return log.Count(l => l == "♪ " + clip);

@@ -20,17 +20,6 @@ public class Shelves2Tests : SceneTest
         return "Canvas/CookUI/Materials/CookItem(Clone)[" + CookUI.Instance.cookItemLst.IndexOf(c) + "]/Item";
     }
 
-    /// <summary>The shop of that day, its list flown in, then the shelf opened by its category button.</summary>
-    static void Open(string category, int day = 1)
-    {
-        PlayerUtils.Save("GameDate", day);
-        PlayerUtils.Save("IsToturial", 1);
-        Scene.Build();
-        Engine.Step(0.5f);
-        Tap("Canvas/MainsUI/StartBtn", 5f);
-        OpenShelf(category, 1f);
-    }
-
     /// <summary>Closes the shelf and checks the shop is back.</summary>
     static void Close(string panel)
     {
