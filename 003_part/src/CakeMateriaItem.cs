@@ -72,13 +72,13 @@ public class CakeMateriaItem : MonoBehaviour, IBeginDragHandler, IDragHandler, I
         if (isTaskItem) {
             Tweener _tweener = transform.DOMove(CakeUI.Instance.isTaskTargetTrans.position, 0.5f)
                 .OnStepComplete(() => { OnDotweenFinish(); });
-            // Auto-kill is off, so the tween object stays alive after it finishes.
-            _tweener.SetAutoKill(false);
+            // Auto-kill is on, so the tween object is killed once it finishes.
+            _tweener.SetAutoKill(true);
         }
         else {
             Tweener _tweener = transform.DOMove(CakeUI.Instance.notTaskTargetTrans.position, 0.5f)
                 .OnStepComplete(() => { OnDotweenFinish(); });
-            _tweener.SetAutoKill(false);
+            _tweener.SetAutoKill(true);
         }
     }
 
@@ -110,7 +110,7 @@ public class CakeMateriaItem : MonoBehaviour, IBeginDragHandler, IDragHandler, I
         transform.localScale = Vector3.zero;
         Tweener _tweener = transform.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack)
             .OnStepComplete(() => { Refesh(); });
-        _tweener.SetAutoKill(false);
+        _tweener.SetAutoKill(true);
         CakeUI.Instance.HideMask();
     }
 

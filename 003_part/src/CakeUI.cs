@@ -148,7 +148,9 @@ public class CakeUI : MonoBehaviour
         SoundManager.Instance.Play("Menu", new string[] { "BasketIn" });
 
         // Slides the panel out; at the end the sprites are swapped and the same tweener is played
-        // backwards to slide it back.
+        // backwards to slide it back. The previous step's tweener is killed before it is replaced.
+        if (materialViewTweener != null)
+            materialViewTweener.Kill();
         materialViewTweener = cakeMaterialParentTrans.DOMove(cakeMaterialParentTarget.position, 0.5f).OnStepComplete(RefeshMaterial);
         materialViewTweener.SetAutoKill(false);
     }

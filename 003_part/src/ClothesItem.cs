@@ -136,8 +136,8 @@ public class ClothesItem : MonoBehaviour , IBeginDragHandler , IDragHandler , IE
 		Tweener _tweener = clothesObj.transform 
 		.DOMove(ClothesUI.Instance.GetTargetTransPos(id) , 0.5f)
 		.OnStepComplete(MoveTargetAnimCoomplete);
-		// With autokill off the tween stays alive after it completes.
-		_tweener.SetAutoKill(false);
+		// With autokill on the tween is killed once it completes.
+		_tweener.SetAutoKill(true);
         _tweener.SetEase(Ease.OutBack);
 	}
 
@@ -171,7 +171,7 @@ public class ClothesItem : MonoBehaviour , IBeginDragHandler , IDragHandler , IE
 		//  放回目标
 		Tweener _tweener = clothesObj.transform 
 		.DOMove(ClothesUI.Instance.scrollView.GetTarget(id).position, 0.5f);
-		_tweener.SetAutoKill(false);
+		_tweener.SetAutoKill(true);
 		// The scale reaches zero and is never reset here, so a finished garment stays invisible.
 		clothesObj.transform.DOScale(0 , 0.5f);
 		StartCoroutine(IsClothesAnimComplete());

@@ -102,14 +102,14 @@ public class CommodityItem : MonoBehaviour, IBeginDragHandler, IDragHandler , IE
 			transform.DOScale(0.8f , 1f);
 			Tweener _tweener  = transform .DOMove(CommodityUI.Instance.scrollView.GetTarget(id).position, 0.8f)
 			.OnStepComplete(OnDotweenFinish);
-			_tweener.SetAutoKill(false);
+			_tweener.SetAutoKill(true);
 		}
 		else
 		{
 			transform.DOScale(0.8f , 1f);
 			Tweener _tweener  = transform .DOMove(CommodityUI.Instance.notTaskTargetTrans.position, 0.8f)
 			.OnStepComplete(OnDotweenFinish);
-			_tweener.SetAutoKill(false);
+			_tweener.SetAutoKill(true);
 		}
 	}
 
@@ -150,7 +150,7 @@ public class CommodityItem : MonoBehaviour, IBeginDragHandler, IDragHandler , IE
 		// Starts from scale zero so the item visibly pops back into its slot.
 		transform.localScale = Vector3.zero;
 		Tweener _tweener = transform.DOScale(Vector3.one , 0.3f);
-		_tweener.SetAutoKill(false);
+		_tweener.SetAutoKill(true);
 		_tweener.SetEase(Ease.OutBack).OnStepComplete(Refesh);
 	}
 

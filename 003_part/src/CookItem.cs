@@ -95,7 +95,7 @@ public class CookItem : MonoBehaviour , IBeginDragHandler , IDragHandler , IEndD
 		targetImg = CookUI.Instance.GetTargetImg(cookInfo.id);
 		Tweener _tweener = 
 		transform.DOMove(targetImg.transform.position , 0.4f).OnStepComplete(OnMoveComplete);
-		_tweener.SetAutoKill(false);
+		_tweener.SetAutoKill(true);
 	}
 
 	//  移动到目的地完成

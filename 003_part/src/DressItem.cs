@@ -95,7 +95,7 @@ public class DressItem : MonoBehaviour , IBeginDragHandler , IDragHandler , IEnd
 		Tweener _tweener = 
 		transform.DOMove(DresserUI.Instance.roleControl.GetTargetTransByType((DressType)dressInfo.dressType) 
 		, 0.8f).OnStepComplete(OnMoveToTargetComplete);
-		_tweener.SetAutoKill(false);
+		_tweener.SetAutoKill(true);
 	}
 
 	//  移动到目标位置动画完成

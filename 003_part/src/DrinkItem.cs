@@ -39,7 +39,7 @@ public class DrinkItem : MonoBehaviour {
 		SoundManager.Instance.Play("Menu" , "DrinkDown");
 		Tweener _tweener = transform.DOMove(DrinkUI.Instance.drinkItemMoveTargetTrans.position , 0.8f)
 		.OnStepComplete(OnMoveToTargetAnimComplete);
-		_tweener.SetAutoKill(false);
+		_tweener.SetAutoKill(true);
 	}
 
 	//  移动到目标位置
@@ -50,7 +50,7 @@ public class DrinkItem : MonoBehaviour {
 		transform.localScale = Vector3.zero;
 		Tweener _tweener = transform.DOScale(1f , 0.4f)
 		.OnStepComplete(OnRefesh);
-		_tweener.SetAutoKill(false);
+		_tweener.SetAutoKill(true);
 	    _tweener.SetEase(Ease.OutBack);
 		transform.SetSiblingIndex(depth);
 	}

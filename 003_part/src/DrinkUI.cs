@@ -168,14 +168,13 @@ public class DrinkUI : MonoBehaviour
             // The target is the list entry for curDrinkId, not for the id passed to SetDrinkItem,
             // so curDrinkId must already be set.
             _tweener = drinkImg.transform.DOMove(scrollView.GetTarget(curDrinkId).position, 0.6f).OnStepComplete(OnDrinkImgDotweenFinish);
-            // Auto-kill is off, so the tweener stays alive after finishing and is not recycled by
-            // DOTween.
-            _tweener.SetAutoKill(false);
+            // Auto-kill is on, so the tweener is killed once it finishes.
+            _tweener.SetAutoKill(true);
         }
         else
         {
             _tweener = drinkImg.transform.DOMove(notTaskTargetTrans.position, 0.6f).OnStepComplete(OnDrinkImgDotweenFinish);
-            _tweener.SetAutoKill(false);
+            _tweener.SetAutoKill(true);
         }
         drinkImg.transform.DOLocalRotate(new Vector3(0,0,0), 0.6f);
     }

@@ -99,10 +99,10 @@ public class FishingNetControl : MonoBehaviour,  IBeginDragHandler, IDragHandler
         {
             SoundManager.Instance.Play("Menu", "SuccessGet");
             SoundManager.Instance.Play("Menu", "好棒");
-            // Auto-kill is turned off so the tween stays alive after it completes; OnStepComplete
-            // fires once at the end of this single-loop move.
+            // Auto-kill is on so the tween is killed once it completes; OnStepComplete fires once
+            // at the end of this single-loop move.
             Tweener _tweener= fishImg.transform.DOMove(FishUI.Instance.GetTaskFishTrans(fishItem.fishInfo.id).position, 0.5f).OnStepComplete(FinishComplete);
-            _tweener.SetAutoKill(false);
+            _tweener.SetAutoKill(true);
         }
         else {
             // For a fish that isn't a task fish, the mask stays up until something calls

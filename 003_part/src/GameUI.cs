@@ -465,7 +465,7 @@ public class GameUI : MonoBehaviour
         // callback can fire.
         Tweener anim = transDic[type].DOShakeScale(.4f, .2f, 10, 90).OnStepComplete(ShowPanelAnim);
 
-        anim.SetAutoKill(false);
+        anim.SetAutoKill(true);
 
         CurItemType = type;
         SoundManager.Instance.Play("Menu", "按钮");
@@ -574,7 +574,7 @@ public class GameUI : MonoBehaviour
 
         taskShowContent.DOMove(TaskShowTarget.position, .5f);
         Tweener _tweener = taskShowContent.DOScale(0, .5f).OnStepComplete(Anim2);
-        _tweener.SetAutoKill(false);
+        _tweener.SetAutoKill(true);
     }
 
     /// <summary>

@@ -112,7 +112,7 @@ public class SnackUI : MonoBehaviour
         selectGoodsImg.gameObject.SetActive(false);
         //铲子动画
         Tweener tweener = ShovelObj.transform.DOMove(GetSnackItemTargetTrans(id).position, 0.3f).OnStepComplete(OnStartDotweenComplete);
-        tweener.SetAutoKill(false);
+        tweener.SetAutoKill(true);
         tweener.SetEase(Ease.Linear);
     }
 
@@ -143,7 +143,7 @@ public class SnackUI : MonoBehaviour
         ShowMask();
         curBoxTarget = target;
         Tweener tweener = ShovelObj.transform.DOMove(containerTarget.position, 0.3f).OnStepComplete(OnEndDotweenComplete);
-        tweener.SetAutoKill(false);
+        tweener.SetAutoKill(true);
         tweener.SetEase(Ease.Linear);
     }
 
@@ -159,7 +159,7 @@ public class SnackUI : MonoBehaviour
         // under shovelParent, ready for the next scoop.
         selectGoodsImg.transform.SetParent(curBoxTarget);
         Tweener tweener = selectGoodsImg.transform.DOMove(curBoxTarget.position, 0.4f).OnStepComplete(OnEndShovelAnimComplete);
-        tweener.SetAutoKill(false);
+        tweener.SetAutoKill(true);
         tweener.SetEase(Ease.Linear);
     }
 
