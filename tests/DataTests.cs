@@ -282,6 +282,13 @@ public class DataTests
         Assert.True(sm.IsPlaying("Menu", "GameBGM"));
         sm.Stop("Menu", "GameBGM");
         Assert.False(sm.IsPlaying("Menu", "GameBGM"));
+
+        // A second manager destroyed leaves the one in use.
+        GameObject second = new GameObject("SoundManager");
+        second.AddComponent<SoundManager>();
+        Object.Destroy(second);
+        Engine.Frame();
+        Assert.Same(sm, SoundManager.Instance);
     }
 
     [Fact]
@@ -307,6 +314,21 @@ public class DataTests
         Engine.Step(0.6f);
         Assert.False(sm.IsPlaying("Menu", "CounterBGM"));
         Assert.Equal((1, 1), (fadedIn, fadedOut));
+
+        // A clip that ends in a fade, the intro or the loop after it, ends the fade: its callback runs once.
+        int ended = 0;
+        sm.FadeIn("Menu", "按钮", 0.2f, () => ended++);
+        Engine.Step(1f);
+        Assert.Equal(1, ended);
+        sm.Play("Menu", "按钮");
+        sm.FadeOut("Menu", "按钮", 2f, () => ended++);
+        Engine.Step(1f);
+        Assert.Equal(2, ended);
+        SoundChannel twoClips = sm.GetGroup("UI").Play(sm.GetPropVO("Menu", "按钮"), sm.GetPropVO("Menu", "好棒"), 0, null);
+        twoClips.FadeOut(5f, () => ended++);
+        Engine.Step(1.5f);
+        Assert.Equal(3, ended);
+        Assert.True(twoClips.Available);
     }
 
     [Fact]
@@ -330,6 +352,15 @@ public class DataTests
         Assert.Equal(0.4f, Source("UI", "Button").volume, 3);
         sm.SetVolume();
         Assert.Equal(1f, sm.GetVolume("UI"));
+
+        // The paused time does not count toward a fade.
+        sm.FadeIn("Menu", "CounterBGM", 1f);
+        Engine.Step(0.5f);
+        sm.PauseAll();
+        Engine.Step(2f);
+        sm.ResumeAll();
+        Engine.Step(0.1f);
+        Assert.InRange(Source("Music", "CounterBGM").volume, 0.3f, 0.4f);
 
         // Six bubbles fill the FX group; an error sound outranks them, a bubble can't take an error's channel.
         SoundChannel[] fx = sm.GetGroup("FX").GetChannels();

@@ -56,6 +56,9 @@ public class SoundManager : MonoBehaviour
 
 	void OnDestroy()
 	{
+		// A second manager leaves the instance in use alone.
+		if (mInstance != null && mInstance != this)
+			return;
 		isDestroy = true;
 		if (mInstance != null)
 		{
@@ -65,7 +68,7 @@ public class SoundManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Static, so it stays true for the rest of the session once any SoundManager is destroyed.
+	/// Static, so it stays true for the rest of the session once the SoundManager in use is destroyed.
 	/// </summary>
 	private static bool isDestroy = false;
 

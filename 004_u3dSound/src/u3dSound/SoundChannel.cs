@@ -35,6 +35,7 @@ namespace u3dSound
         /// Mode to go back to on Resume, so a paused fade carries on fading.
         /// </summary>
         private SoundChannelMode modePrevPause;
+        private float pauseTime;
 
         public float Volume
         {
@@ -166,6 +167,7 @@ namespace u3dSound
                 return;
             // Stores the mode before pausing so that Resume can restore it.
             modePrevPause = mode;
+            pauseTime = Time.realtimeSinceStartup;
             audio.Pause();
             mode = SoundChannelMode.Paused;
         }
@@ -174,6 +176,8 @@ namespace u3dSound
             if (mode != SoundChannelMode.Paused)
                 return;
             mode = modePrevPause;
+            // The paused time does not count toward a fade.
+            fadeInitialTime += Time.realtimeSinceStartup - pauseTime;
             audio.Play();
         }
 
@@ -257,7 +261,7 @@ namespace u3dSound
                     // sounds can't run it twice.
                     System.Action tmpIntroFinishedCallback = introFinishedCallback;
                     introFinishedCallback = null;
-                    if (loop != null)
+                    if (loop != null && loop.GetAudioClip())
                     {
                         PlaySoundInternal(loop, 0f);
                     }
@@ -274,17 +278,25 @@ namespace u3dSound
             // Also catches a non-looping loop clip that has ended; Stop resets the channel to
             // Idle.
             if (!audio.isPlaying)
+            {
                 Stop();
+                stopped = true;
+            }
 
-            // True only when the intro ended with no loop; the fade code then skips touching the
-            // cleared channel.
+            // True once the channel has stopped; the fade code then skips touching the cleared
+            // channel.
             return stopped;
         }
 
         private void UpdateFadingOut()
         {
+            // Stop clears the fade callback, so it is kept to run if the clip ends during the fade.
+            System.Action tmpStopCallback = fadeCompleteCallback;
             if (UpdatePlaying())
+            {
+                if (tmpStopCallback != null) { tmpStopCallback(); }
                 return;
+            }
 
             float t = Time.realtimeSinceStartup - fadeInitialTime;
             if (t < fadeDuration)
@@ -306,8 +318,12 @@ namespace u3dSound
 
         private void UpdateFadingIn()
         {
+            System.Action tmpStopCallback = fadeCompleteCallback;
             if (UpdatePlaying())
+            {
+                if (tmpStopCallback != null) { tmpStopCallback(); }
                 return;
+            }
 
             float t = Time.realtimeSinceStartup - fadeInitialTime;
             if (t < fadeDuration)

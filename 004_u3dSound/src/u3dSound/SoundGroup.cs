@@ -117,9 +117,9 @@ namespace u3dSound
             if (sound == null || paused)
                 return null;
 
-            // The fade callback is also passed as the intro callback, so it may fire both when the
-            // fade ends and when the clip ends.
-            SoundChannel channel = Play(sound, completeCallback);
+            // The callback is passed to the fade alone, so it fires once, when the fade ends or
+            // when the clip ends before it.
+            SoundChannel channel = Play(sound);
             if (channel != null)
             {
                 channel.FadeIn(time, completeCallback);
