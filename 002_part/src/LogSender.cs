@@ -389,7 +389,7 @@ public class LogSender : MonoBehaviour
 			CallMethod ("setSnapItems", _items);
 			CallMethod ("setSnapType", type);
 			CallMethod ("setSnapLevel", level);
-			CallMethod ("setSnapPetId", petId1 + "");
+			CallMethod ("setSnapPetId", getPetId + "");
 			SendLog (LogType.临时日志);
 		} else {
 			JsonData sendData = new JsonData ();

@@ -128,6 +128,7 @@ public class StepLoggerManager : MonoBehaviour
     public bool printSendData = false;
     private string channelId = "0";
     private string imei = "";
+    private List<int> sendingSteps = new List<int>();
     void Awake () 
     {
         // Assigns directly so an instance placed in a scene wins over one the getter would create.
@@ -166,9 +167,15 @@ public class StepLoggerManager : MonoBehaviour
                             if(telephonyManager != null)
                             {
                                 // getDeviceId can return null or throw; the fallback below covers
-                                // null, and an exception skips the fallback and lands in the
-                                // catch.
-                                imei = telephonyManager.Call<string>("getDeviceId");
+                                // both.
+                                try
+                                {
+                                    imei = telephonyManager.Call<string>("getDeviceId");
+                                }
+                                catch(System.Exception e)
+                                {
+                                    Debug.LogError("get deviceId error:" + e.Message);
+                                }
                             }
 
                             if(string.IsNullOrEmpty(imei))
@@ -193,10 +200,11 @@ public class StepLoggerManager : MonoBehaviour
     /// </summary>
     public void SendStep(int step)
     {
-        if(!IsStepSend(step))
+        if(!IsStepSend(step) && !sendingSteps.Contains(step))
         {
-            // Two calls made before the first reply arrives both pass the check and both send,
-            // because the flag is only written after success.
+            // A step stays in sendingSteps until its reply arrives, so a second call made before
+            // then does not send it again.
+            sendingSteps.Add(step);
             StartCoroutine(Send(step));
         }
     }
@@ -217,6 +225,7 @@ public class StepLoggerManager : MonoBehaviour
             from.AddField("ram", SystemInfo.systemMemorySize);
             WWW www = new WWW("http://stats.example:8100/game/addInitLog",from);
             yield return www;
+            sendingSteps.Remove(step);
             // The step is marked sent only on a transport success; the response body is not
             // inspected.
             if(string.IsNullOrEmpty(www.error))
