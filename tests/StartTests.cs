@@ -189,6 +189,8 @@ public class StartTests : SceneTest
         Assert.Equal(counter.moneyCount, bills.Count);
         Vector3 to = Camera.main.WorldToScreenPoint(counter.setMoneyTrans.position);
         Assert.True(Engine.Drag(bills[0], to.x, to.y));
+        // The slot of the bill taken is drawn over the other slots.
+        Assert.Equal("Slot0", Go("Canvas/CounterUI/Money").transform.Cast<Transform>().Last(t => t.name.StartsWith("Slot")).name);
         foreach (string bill in bills.Skip(1))
         {
             Tap(bill);

@@ -392,13 +392,12 @@ public class CounterUI : MonoBehaviour
         {
             if (trans == moneyTransLst[i])
             {
-                // Only the slot passed in is moved on each pass, so its sibling index goes up once
-                // and down for every other slot in the list.
+                // The slot passed in goes up and every other slot down, so it ends on top.
                 trans.SetSiblingIndex(trans.GetSiblingIndex() + 10);
             }
             else
             {
-                trans.SetSiblingIndex(trans.GetSiblingIndex() - 10);
+                moneyTransLst[i].SetSiblingIndex(moneyTransLst[i].GetSiblingIndex() - 10);
             }
         }
     }
