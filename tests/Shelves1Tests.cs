@@ -86,8 +86,13 @@ public class Shelves1Tests : SceneTest
     {
         // Day 2 wants 3 oranges and 1 watermelon; the shelf opens from the orange in the shop's list.
         Shop(2);
+        // With the two fruit tasks put after the others, the shelf still opens with them first.
+        List<SubTaskItem> tasks = TaskManager.Instance.curTaskLst;
+        tasks.AddRange(tasks.GetRange(0, 2));
+        tasks.RemoveRange(0, 2);
         Tap("Canvas/GameUI/TaskScroll/Viewport/Content/ScrollShowItem(Clone)", 1.5f);
         string oranges = Fruit + "Shelf/Slot0/FruitGroup4(Clone)/";
+        Assert.Equal("orange", Sprite(oranges + "Fruit0"));
         Tap(oranges + "Fruit0", 1.5f);
         Assert.Equal(1, Go(Basket).transform.childCount);
 
@@ -174,10 +179,14 @@ public class Shelves1Tests : SceneTest
 
         string other = Commodity + "Goods/Row(Clone)/Goods1";
         Vector3 home = Go(other).transform.localPosition;
-        DragTo(other, Commodity + "TaskScroll", 1);
+        DragTo(other, Commodity + "TaskScroll", 0.3f);
+        // Tapped and dragged again in its flight, it flies, errs and comes back only once.
+        Tap(other, 0.2f);
+        DragTo(other, Commodity + "TaskScroll", 0.5f);
         Assert.Equal(1, Sounds("ErrorTask"));
         Assert.True(Shown(other + "/NotTaskSign"));
         Engine.Step(1.5f);
+        Assert.Equal(1, Sounds("ErrorTask"));
         Assert.False(Shown(other + "/NotTaskSign"));
         Assert.Equal(home, Go(other).transform.localPosition);
         Assert.Equal(Vector3.one, Go(other).transform.localScale);
@@ -210,7 +219,8 @@ public class Shelves1Tests : SceneTest
         {
             string m = Cake + "Materials/Material" + (step % 4);
             Assert.Equal("cake" + step + "_" + (step % 4 + 1), Sprite(m));
-            if (step % 2 == 0)
+            // Material1, dragged at step 1, is shown again at step 5 and takes the tap.
+            if (step % 2 == 0 || step == 1)
             {
                 DragTo(m, Cake + "Cake", 1.6f);
             }

@@ -93,6 +93,7 @@ public class CakeMateriaItem : MonoBehaviour, IBeginDragHandler, IDragHandler, I
             CakeUI.Instance.SetCakeState(spriteName);
             transform.localPosition = localPos;
             CakeUI.Instance.MoveCakeMaterialParent();
+            Refesh();
         }
         else {
             notTaskItemSignImg.gameObject.SetActive(true);

@@ -82,6 +82,10 @@ public class CommodityItem : MonoBehaviour, IBeginDragHandler, IDragHandler , IE
 	//  拖拽结束
 	public void OnEndDrag(PointerEventData data)
 	{
+		if(isStopDrag)
+		{
+			return;
+		}
 		SetPosition(data);
 		MoveToTarget();
 	}
@@ -97,6 +101,8 @@ public class CommodityItem : MonoBehaviour, IBeginDragHandler, IDragHandler , IE
 	//  移动到目标位置
 	public void MoveToTarget()
 	{
+		isStopDrag = true;
+		IsStopBtnClick = true;
 		if(isTaskItem && !TaskManager.Instance.IsFinish(id))
 		{
 			transform.DOScale(0.8f , 1f);

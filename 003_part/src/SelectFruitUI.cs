@@ -97,14 +97,14 @@ public class SelectFruitUI : MonoBehaviour
 
     void SetGoodsSprits()
     {
-        taskLst = TaskManager.Instance.curTaskLst;
+        taskLst = TaskManager.Instance.OrderCurLstByType(ItemType.FRUIT);
         List<SubTaskItem> list = taskLst;
 
-        // 如果有任务，则可能会重复
+        // 任务水果排在前面，不会重复
         for (int i = 0; i < 6; ++i)
         {
-            // Slot i takes task i only when that task is fruit, so task order decides which slots
-            // hold task goods. Removing the task id keeps the random slots from picking it again.
+            // Fruit tasks come first in taskLst, so the first slots hold task goods. Removing the
+            // task id keeps the random slots from picking it again.
             if (i < taskLst.Count && taskLst[i].itemType == ItemType.FRUIT)
             {
                 GameObject go = Instantiate(GetGroupObj(itemManager.Instace.GetItem(taskLst[i].id).Count));
