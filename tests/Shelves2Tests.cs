@@ -156,7 +156,10 @@ public class Shelves2Tests : SceneTest
         Assert.True((car.localPosition - home).magnitude > 600);
         Assert.False(TaskManager.Instance.IsFinish(221));
 
+        // A second tap while it flies starts no second flight: the list is ticked once.
+        Tap("Canvas/ToyUI/Shelf/teddyBear", 0.3f);
         Tap("Canvas/ToyUI/Shelf/teddyBear", 1.5f);
+        Assert.Single(log, l => l == "♪ Great");
         Assert.True(TaskManager.Instance.IsFinish(220));
         Assert.True(Go("Canvas/ToyUI/TaskScroll/Viewport/Content").GetComponent<ScrollView>().itemScriptLst[0].getTipImg.gameObject.activeSelf);
         Assert.Equal("你好棒啊！去其他货架看看吧！", Praise("ToyUI"));
@@ -232,6 +235,10 @@ public class Shelves2Tests : SceneTest
         Assert.Equal("eyeBlue1", Sprite("Canvas/DresserUI/Role/Eye1"));
         Assert.False(Shown("Canvas/DresserUI/Role/Eye2"));
         Assert.True(TaskManager.Instance.IsFinish(271));
+        // A foundation in between takes no eye shadow step.
+        Tap("Canvas/DresserUI/FoundationBtn", 0.5f);
+        Tap("Canvas/DresserUI/Items/DressItem(Clone)[0]/Item", 2.5f);
+        Tap("Canvas/DresserUI/EyeshadowBtn", 0.5f);
 
         Tap("Canvas/DresserUI/Items/DressItem(Clone)[1]/Item", 2.5f);
         Assert.Equal("eyeBlue1", Sprite("Canvas/DresserUI/Role/Eye1"));

@@ -19,10 +19,10 @@ public class DressRoleControl : MonoBehaviour {
 	public Transform JewelTrans;
 
 	/// <summary>
-	/// Shared by eye shadow and foundation. It cycles 0, 1, 0 and so on, so an eye shadow
-	/// application can advance the foundation step.
+	/// One step for eye shadow and one for foundation; each cycles 0, 1, 0 and so on.
 	/// </summary>
-	private int dressStep;
+	private int eyeStep;
+	private int faceStep;
 
 	public void HideByType(DressType dressType)
 	{
@@ -73,6 +73,7 @@ public class DressRoleControl : MonoBehaviour {
 		// An eye shadow dressSpriteName needs at least two comma-separated names, one for each
 		// step. Foundation uses only the first name.
 		string[] spriteNameArr = dressInfo.dressSpriteName.Split(',');
+		ref int dressStep = ref ((DressType)dressInfo.dressType == DressType.EyeShadow ? ref eyeStep : ref faceStep);
 		if(dressStep == 2)
 		{
 			// Wraps after two applications so the next one redraws the first layer.

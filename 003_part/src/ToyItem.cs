@@ -58,8 +58,8 @@ public class ToyItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
 
 	public void OnBtnClick()
 	{
-		// A tap is ignored only after a drag has started and a success is already flying, so taps
-		// cannot launch a second flight during that animation.
+		// A tap is ignored once a success has started and this item was dragged or sent to the
+		// basket, so taps cannot launch a second flight during that animation.
 		if (!isStopClick && ToyUI.Instance.isComplete)
 			return;
 
@@ -84,6 +84,7 @@ public class ToyItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
 			ts.SetAutoKill(false);
 
 			ToyUI.Instance.isComplete = true;
+			isStopClick = false;
 		}
 		else
 		{
