@@ -162,6 +162,9 @@ public class DataTests
         Assert.Equal(0, apple.Count);
         Assert.False(im.UseItems(new List<ZWItem> { im.CloneItem(101, 1), im.CloneItem(100, 1) }));
         Assert.Equal(4, im.GetItem(101).Count);
+        // The same id twice is checked against the stock as one sum.
+        Assert.False(im.UseItems(new List<ZWItem> { im.CloneItem(101, 3), im.CloneItem(101, 3) }));
+        Assert.Equal(4, im.GetItem(101).Count);
 
         im.UnlockItem(151);
         im.UpGradeItem(151);

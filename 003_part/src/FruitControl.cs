@@ -59,7 +59,7 @@ public class FruitControl : MonoBehaviour
 
     void SetGoodsSprite()
     {
-        taskLst = TaskManager.Instance.curTaskLst;
+        taskLst = TaskManager.Instance.OrderCurLstByType(ItemType.FRUIT);
         int rd;
         // Exactly eight slots; GoodsImgs needs at least eight entries.
         for (int i = 0; i < 8; i++)

@@ -206,7 +206,14 @@ public class itemManager : MonoBehaviour {
         int count = itemLst.Count;
         for (int i = 0; i < count; i++) {
             if (itemDic.ContainsKey(itemLst[i].itemId)) {
-                if (itemDic[itemLst[i].itemId].Count < itemLst[i].Count) {
+                // Entries of the same id are checked against the stock together.
+                int total = 0;
+                for (int j = 0; j < count; j++) {
+                    if (itemLst[j].itemId == itemLst[i].itemId) {
+                        total += itemLst[j].Count;
+                    }
+                }
+                if (itemDic[itemLst[i].itemId].Count < total) {
                     Debug.LogError("数量不足，使用失败！");
                     return false;
                 }
@@ -217,8 +224,6 @@ public class itemManager : MonoBehaviour {
             }
         }
 
-        // Repeated ids in itemLst are checked one at a time but subtracted together, so the total
-        // can exceed the stock.
         for (int i = 0; i < count; i++) {
             itemDic[itemLst[i].itemId].Count -= itemLst[i].Count;
         }
