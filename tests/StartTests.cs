@@ -86,6 +86,15 @@ public class StartTests : SceneTest
         Tap("Canvas/GameUI/UpBtn", 0.6f);
         Tap("Canvas/GameUI/UpBtn", 0.6f);
         Assert.Equal(0, list.localPosition.y, 1);
+
+        // The bottom bound counts rows of 90 (cell and spacing): the ten rows go down to 8 of them, then back to 7.
+        for (int i = 0; i < 8; i++)
+        {
+            Tap("Canvas/GameUI/DownBtn", 0.6f);
+        }
+        Assert.Equal(720, list.localPosition.y, 1);
+        Tap("Canvas/GameUI/DownBtn", 0.6f);
+        Assert.Equal(630, list.localPosition.y, 1);
     }
 
     [Fact]

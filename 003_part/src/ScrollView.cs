@@ -162,10 +162,11 @@ public class ScrollView : MonoBehaviour
     {
         SoundManager.Instance.Play("Menu", "按钮");
 
-        // The bottom bound uses a fixed 80 per row. With 6 items, a step past 320 lands on 240.
-        if (mRectTransform.localPosition.y + space + this.size > (mTansform.childCount - 2) * 80)
+        // The bottom bound uses one row (cell + spacing) per item. With 6 rows of 80, a step past
+        // 320 lands on 240.
+        if (mRectTransform.localPosition.y + space + this.size > (mTansform.childCount - 2) * (this.size + space))
         {
-            mRectTransform.DOLocalMove(new Vector3(mRectTransform.localPosition.x, (mTansform.childCount - 3) * 80, mRectTransform.localPosition.z), 0.5f);
+            mRectTransform.DOLocalMove(new Vector3(mRectTransform.localPosition.x, (mTansform.childCount - 3) * (this.size + space), mRectTransform.localPosition.z), 0.5f);
         }
         else
         {
