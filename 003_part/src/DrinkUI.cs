@@ -88,7 +88,7 @@ public class DrinkUI : MonoBehaviour
         Vector2 imgRt = drinkImg.rectTransform.sizeDelta;
         Vector2 sinRt = notTaskItemSignImg.GetComponent<Image>().rectTransform.sizeDelta;
 
-        drinkImg.transform.localRotation = new Quaternion(0,0,0,0);
+        drinkImg.transform.localRotation = Quaternion.identity;
 
         //id = 200冰露 id = 203真果粒 这两个是倒着的冲击瓶 其他是竖立的冲击瓶
         if (id != 200 && id != 203)
