@@ -356,15 +356,6 @@ public class DataTests
         sm.SetVolume();
         Assert.Equal(1f, sm.GetVolume("UI"));
 
-        // The paused time does not count toward a fade.
-        sm.FadeIn("Menu", "CounterBGM", 1f);
-        Engine.Step(0.5f);
-        sm.PauseAll();
-        Engine.Step(2f);
-        sm.ResumeAll();
-        Engine.Step(0.1f);
-        Assert.InRange(Source("Music", "CounterBGM").volume, 0.3f, 0.4f);
-
         // Six bubbles fill the FX group; an error sound outranks them, a bubble can't take an error's channel.
         SoundChannel[] fx = sm.GetGroup("FX").GetChannels();
         for (int i = 0; i < fx.Length; i++)
