@@ -248,6 +248,8 @@ namespace u3dSound
         private bool UpdatePlaying()
         {
             bool stopped = false;
+            // Stop clears the fade callback, so it is kept to run if the clip ends during a fade.
+            System.Action tmpFadeCompleteCallback = fadeCompleteCallback;
 
             if (transformToFollow)
                 audioTransform.position = transformToFollow.position;
@@ -283,6 +285,8 @@ namespace u3dSound
                 stopped = true;
             }
 
+            if (stopped && tmpFadeCompleteCallback != null) { tmpFadeCompleteCallback(); }
+
             // True once the channel has stopped; the fade code then skips touching the cleared
             // channel.
             return stopped;
@@ -290,13 +294,8 @@ namespace u3dSound
 
         private void UpdateFadingOut()
         {
-            // Stop clears the fade callback, so it is kept to run if the clip ends during the fade.
-            System.Action tmpStopCallback = fadeCompleteCallback;
             if (UpdatePlaying())
-            {
-                if (tmpStopCallback != null) { tmpStopCallback(); }
                 return;
-            }
 
             float t = Time.realtimeSinceStartup - fadeInitialTime;
             if (t < fadeDuration)
@@ -318,12 +317,8 @@ namespace u3dSound
 
         private void UpdateFadingIn()
         {
-            System.Action tmpStopCallback = fadeCompleteCallback;
             if (UpdatePlaying())
-            {
-                if (tmpStopCallback != null) { tmpStopCallback(); }
                 return;
-            }
 
             float t = Time.realtimeSinceStartup - fadeInitialTime;
             if (t < fadeDuration)
